@@ -20,7 +20,7 @@ namespace SysControl.Venda.Model
         public StatusDaVenda Status { get; set; }
         public FormaDePagamento FormaPagamento { get; set; }
 
-        public List<Produto.Model.ProdutoVendaModel> Produtos { get; set; } = new List<Produto.Model.ProdutoVendaModel>();
+        public List<SysControl.Model.ProdutoVendaModel> Produtos { get; set; } = new List<SysControl.Model.ProdutoVendaModel>();
         public List<Parcela.Model.ParcelaModel> Parcelas { get; set; } = new List<Parcela.Model.ParcelaModel>();
     }
 }

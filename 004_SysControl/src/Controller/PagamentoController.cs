@@ -1,8 +1,9 @@
 using MySql.Data.MySqlClient;
 using SysControl.DbConnection;
 using SysControl.Model;
+using SysControl.Shared.Extensions;
 using SysControl.Utils;
-using SysControl.Utils.Enums;
+using SysControl.Shared.Enums;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -46,7 +46,7 @@ namespace SysControl.Controller
                     ValorParcela = reader.GetDecimal("ValorParcela"),
                     TotalPagar = reader.GetDecimal("TotalPagar"),
                     DataVencimento = reader.GetDateTime("DataVencimento"),
-                    Status = (Utils.Enums.StatusDaVenda)reader.GetInt32("Status"),
+                    Status = (Shared.Enums.StatusDaVenda)reader.GetInt32("Status"),
                 };
             }
 

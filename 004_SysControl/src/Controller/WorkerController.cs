@@ -57,14 +57,15 @@ namespace SysControl.Controller
                 LoadingControl.LoadingPorcent = 60;
 
 
-                // Each later UPDATE overwrites rows matched by an earlier one, so the order of
-                // these statements decides a sale's final status.
+                // A sale with nothing left to pay is Pago; the statements after this one skip it,
+                // so it stays Pago.
                 cmd.CommandText = @"UPDATE venda SET Status = 1 WHERE TotalPagar <= 0.000";
                 cmd.ExecuteNonQuery();
                 LoadingControl.LoadingPorcent = 75;
 
 
-                cmd.CommandText = @"UPDATE venda v SET Status = 2 WHERE (SELECT COUNT(*) FROM parcela p WHERE p.VendaId = v.Id AND p.Status = 3) < 1";
+                cmd.CommandText = @"UPDATE venda v SET Status = 2 WHERE (SELECT COUNT(*) FROM parcela p WHERE p.VendaId = v.Id AND p.Status = 3) < 1
+                                                                  AND v.TotalPagar > 0.000";
                 cmd.ExecuteNonQuery();
                 LoadingControl.LoadingPorcent = 80;
 

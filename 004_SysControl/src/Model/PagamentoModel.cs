@@ -1,4 +1,4 @@
-using SysControl.Utils.Enums;
+using SysControl.Shared.Enums;
 using System;
 
 namespace SysControl.Model

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using SysControl.Shared.Model;
-using SysControl.Utils.Enums;
+using SysControl.Shared.Enums;
 using System;
 using System.Configuration;
 

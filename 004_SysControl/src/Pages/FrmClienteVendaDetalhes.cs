@@ -6,7 +6,10 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using SysControl.Model;
 using SysControl.Service;
+using SysControl.Shared.Extensions;
 using SysControl.Utils;
+using Enums = SysControl.Shared.Enums;
+using VendaModel = SysControl.Venda.Model.VendaModel;
 
 namespace SysControl.Pages
 {

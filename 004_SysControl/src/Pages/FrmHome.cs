@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.Diagnostics;
 using System.Drawing;
 using System.Net;
@@ -50,10 +51,12 @@ namespace SysControl.Pages
         }
 
         /// <summary>
-        /// The due-date check starts every time this form loads, before the user does anything.
+        /// The version check and the due-date check start every time this form loads, before the
+        /// user does anything.
         /// </summary>
         private void FrmHome_Load(object sender, EventArgs e)
         {
+            GetAppSettings();
             ValidaVencimentosPagamentos();
         }
 
@@ -65,7 +68,7 @@ namespace SysControl.Pages
                 {
                     using (var wc = new WebClient())
                     {
-                        var str = wc.DownloadString("https://updates.example/sysControl/appsettings.json");
+                        var str = wc.DownloadString(ConfigurationManager.AppSettings["AppSettingsUrl"]);
 
                         var appSettings = JsonConvert.DeserializeObject<AppSettingsModel>(str);
 

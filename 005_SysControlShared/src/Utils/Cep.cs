@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Net;
 using SysControl.Shared.Extensions;
 using SysControl.Shared.Model;
@@ -21,7 +22,7 @@ namespace SysControl.Shared.Utils
 
                 using (var request = new WebClient())
                 {
-                    var response = request.DownloadString("http://cep.republicavirtual.com.br/web_cep.php?cep=" + cep + "&formato=json");
+                    var response = request.DownloadString(ConfigurationManager.AppSettings["CepUrl"] + "?cep=" + cep + "&formato=json");
                     var resultado = JsonConvert.DeserializeObject<EnderecoRequest>(response);
 
                     if (resultado.Resultado == 1)

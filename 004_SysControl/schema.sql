@@ -1,0 +1,77 @@
+-- Tables of syscontroldb, as the controllers' SQL reads and writes them.
+CREATE TABLE IF NOT EXISTS endereco (
+    Id CHAR(36) NOT NULL PRIMARY KEY,
+    Cep VARCHAR(10) NOT NULL DEFAULT '',
+    Logradouro VARCHAR(150) NOT NULL DEFAULT '',
+    Numero VARCHAR(20) NOT NULL DEFAULT '',
+    Bairro VARCHAR(100) NOT NULL DEFAULT '',
+    Cidade VARCHAR(100) NOT NULL DEFAULT '',
+    Uf VARCHAR(2) NOT NULL DEFAULT ''
+);
+
+CREATE TABLE IF NOT EXISTS cliente (
+    Id CHAR(36) NOT NULL PRIMARY KEY,
+    Nome VARCHAR(150) NOT NULL DEFAULT '',
+    Apelido VARCHAR(100) NOT NULL DEFAULT '',
+    Cpf VARCHAR(14) NOT NULL DEFAULT '',
+    Celular VARCHAR(20) NOT NULL DEFAULT '',
+    Telefone VARCHAR(20) NOT NULL DEFAULT '',
+    EnderecoId CHAR(36) NOT NULL,
+    Observacao VARCHAR(500) NOT NULL DEFAULT '',
+    IsAtivo TINYINT(1) NOT NULL DEFAULT 1
+);
+
+CREATE TABLE IF NOT EXISTS produto (
+    Id CHAR(36) NOT NULL PRIMARY KEY,
+    Codigo VARCHAR(50) NOT NULL UNIQUE,
+    Descricao VARCHAR(100) NOT NULL DEFAULT '',
+    Detalhamento VARCHAR(150) NOT NULL DEFAULT '',
+    Quantidade INT NOT NULL DEFAULT 0,
+    Tamanho VARCHAR(20) NOT NULL DEFAULT '',
+    PrecoCusto DECIMAL(12,2) NOT NULL DEFAULT 0,
+    PrecoVenda DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DataEntrada DATETIME NULL,
+    DataSaida DATETIME NULL,
+    IsAtivo TINYINT(1) NOT NULL DEFAULT 1
+);
+
+CREATE TABLE IF NOT EXISTS venda (
+    Id CHAR(36) NOT NULL PRIMARY KEY,
+    ClienteId CHAR(36) NOT NULL,
+    DataVenda DATETIME NOT NULL,
+    ValorVenda DECIMAL(12,2) NOT NULL DEFAULT 0,
+    TotalPagar DECIMAL(12,2) NOT NULL DEFAULT 0,
+    Status INT NOT NULL DEFAULT 0,
+    FormaPagamento INT NOT NULL DEFAULT 0
+);
+
+-- Id is the product's Id, so it repeats across sales.
+CREATE TABLE IF NOT EXISTS produtovenda (
+    Id CHAR(36) NOT NULL,
+    VendaId CHAR(36) NOT NULL,
+    Codigo VARCHAR(50) NOT NULL DEFAULT '',
+    Descricao VARCHAR(100) NOT NULL DEFAULT '',
+    Quantidade INT NOT NULL DEFAULT 0,
+    Tamanho VARCHAR(20) NOT NULL DEFAULT '',
+    PrecoVenda DECIMAL(12,2) NOT NULL DEFAULT 0,
+    KEY (VendaId)
+);
+
+CREATE TABLE IF NOT EXISTS parcela (
+    Id CHAR(36) NOT NULL PRIMARY KEY,
+    VendaId CHAR(36) NOT NULL,
+    ValorParcela DECIMAL(12,2) NOT NULL DEFAULT 0,
+    TotalPagar DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DataVencimento DATETIME NOT NULL,
+    Status INT NOT NULL DEFAULT 0,
+    KEY (VendaId)
+);
+
+CREATE TABLE IF NOT EXISTS pagamento (
+    Id CHAR(36) NOT NULL PRIMARY KEY,
+    OrigemId CHAR(36) NOT NULL,
+    ValorPago DECIMAL(12,2) NOT NULL DEFAULT 0,
+    DataPagamento DATETIME NOT NULL,
+    TipoPagamento INT NOT NULL DEFAULT 0,
+    KEY (OrigemId)
+);

@@ -1,0 +1,10 @@
+
+namespace SysControl.Pages
+{
+    public class FrmAppConfig : FrmBase
+    {
+        public FrmAppConfig()
+        {
+        }
+    }
+}

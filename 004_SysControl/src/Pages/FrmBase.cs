@@ -1,0 +1,22 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace SysControl.Pages
+{
+    /// <summary>
+    /// Base of every screen: the font the designer code is laid out for and the program's version.
+    /// </summary>
+    public class FrmBase : Form
+    {
+        /// <summary>
+        /// Compared with the update server's VersaoServer when FrmHome loads.
+        /// </summary>
+        public decimal VersaoLocal { get; } = 1.0M;
+
+        public FrmBase()
+        {
+            Font = new Font("Segoe UI", 9.75F);
+            StartPosition = FormStartPosition.CenterParent;
+        }
+    }
+}

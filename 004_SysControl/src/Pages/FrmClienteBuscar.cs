@@ -1,0 +1,10 @@
+
+namespace SysControl.Pages
+{
+    public class FrmClienteBuscar : FrmBase
+    {
+        public FrmClienteBuscar(FrmInicarVenda frmInicarVenda)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace SysControl.Pages
+{
+    public class FrmClientePagarParcela : FrmBase
+    {
+        public FrmClientePagarParcela(FrmClienteVendaDetalhes frm, Guid parcelaId, Guid vendaId)
+        {
+        }
+    }
+}

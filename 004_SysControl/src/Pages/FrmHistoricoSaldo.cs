@@ -1,0 +1,10 @@
+
+namespace SysControl.Pages
+{
+    public class FrmHistoricoSaldo : FrmBase
+    {
+        public FrmHistoricoSaldo()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+
+namespace SysControl.Pages
+{
+    public class FrmProdutoBuscar : FrmBase
+    {
+        public FrmProdutoBuscar()
+        {
+        }
+    }
+}

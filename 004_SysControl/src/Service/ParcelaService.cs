@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using SysControl.Controller;
+using SysControl.Model;
+
+namespace SysControl.Service
+{
+    public class ParcelaService
+    {
+        private readonly ParcelaController _parcelaController = new ParcelaController();
+
+        /// <summary>
+        /// Read to the end here, so the connection is closed before the caller uses the list.
+        /// </summary>
+        public Task<IEnumerable<ParcelaModel>> GetByVendaIdAsync(Guid vendaId)
+        {
+            return Task.Run(() => (IEnumerable<ParcelaModel>)_parcelaController.GetByVendaId(vendaId).ToList());
+        }
+    }
+}

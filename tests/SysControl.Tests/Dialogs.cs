@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace SysControl.Tests
+{
+    /// <summary>
+    /// Runs code that shows message boxes and closes each one as soon as it is up, keeping its
+    /// caption.
+    /// </summary>
+    public static class Dialogs
+    {
+        public static List<string> Fechando(Action action)
+        {
+            var titulos = new List<string>();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        titulos.Add(form.Text);
+                        form.Close();
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return titulos;
+        }
+    }
+}
