@@ -5,7 +5,7 @@
 set -eu
 cd "$(dirname "$0")"
 need=""
-for p in mono-complete mariadb-server xvfb libgdiplus xauth imagemagick; do
+for p in mono-complete mariadb-server xvfb libgdiplus xauth imagemagick fonts-urw-base35; do
     dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
 done
 command -v python3 >/dev/null || need="$need python3"

@@ -5,6 +5,6 @@ set -eu
 cd "$(dirname "$0")"
 bash setup.sh
 dotnet build 004_SysControl -v q -nologo
-export LANG=pt_BR.UTF-8 PATH="$PWD/stubs:$PATH"
+export LANG=pt_BR.UTF-8 PATH="$PWD/stubs:$PATH" FONTCONFIG_FILE="$PWD/fonts.conf"
 cd stubs
 exec mono ../004_SysControl/bin/Debug/net48/SysControl.exe

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Threading;
 using SysControl.Service;
 using SysControl.Shared.Enums;
 using SysControl.Utils;
@@ -11,6 +13,7 @@ using ParcelaController = SysControl.Parcela.Controllers.ParcelaController;
 
 namespace SysControl.Tests
 {
+    [Collection("Configuracao")]
     public class WorkerTests
     {
         private static VendaModel Venda(decimal totalPagar, StatusDaVenda status, params ParcelaModel[] parcelas)
@@ -55,6 +58,21 @@ namespace SysControl.Tests
             Assert.Equal(StatusDaVenda.Pago, vendas.Get(carneQuitado.Id).Status);
             Assert.Equal(StatusDaVenda.Pago, vendas.Get(vistaPaga.Id).Status);
             Assert.Equal(StatusDaVenda.Pendente, vendas.Get(vistaDevendo.Id).Status);
+        }
+
+        [Fact]
+        public void Backup_GravaODumpNaPastaConfigurada()
+        {
+            var arquivo = Path.Combine(AppConfig.GetBackupPath(), "sysControl-Backup.sql");
+            File.Delete(arquivo);
+            var stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs"));
+            Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+
+            new WorkerService().DataBaseBackup();
+
+            for (var i = 0; i < 100 && !(File.Exists(arquivo) && File.ReadAllText(arquivo).Contains("-- Dump completed")); i++)
+                Thread.Sleep(200);
+            Assert.Contains("CREATE TABLE `venda`", File.ReadAllText(arquivo));
         }
     }
 }

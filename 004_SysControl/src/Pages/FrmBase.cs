@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -17,6 +18,10 @@ namespace SysControl.Pages
         {
             Font = new Font("Segoe UI", 9.75F);
             StartPosition = FormStartPosition.CenterParent;
+
+            // Screens shown with ShowDialog are left to the finalizer, which under Mono lays out
+            // the closed form again at exit and fails on its disposed font.
+            GC.SuppressFinalize(this);
         }
     }
 }
