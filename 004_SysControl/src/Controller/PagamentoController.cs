@@ -96,9 +96,9 @@ namespace SysControl.Controller
         public IEnumerable<PagamentoModel> HistoricoSaldo(DateTime dataInicial, DateTime dataFinal)
         {
             // Widens the range to whole months. For example, 15 Mar to 10 May becomes 1 Mar to the
-            // day LastDay() returns for May.
+            // end (23:59:59) of the day LastDay() returns for May.
             dataInicial = new DateTime(dataInicial.Year, dataInicial.Month, 1);
-            dataFinal = new DateTime(dataFinal.Year, dataFinal.Month, dataFinal.LastDay());
+            dataFinal = new DateTime(dataFinal.Year, dataFinal.Month, dataFinal.LastDay(), 23, 59, 59);
 
             MySqlCommand cmd = new MySqlCommand();
             MySqlDataReader reader = null;

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using SysControl.Controller;
 using SysControl.Model;
 
@@ -10,6 +13,24 @@ namespace SysControl.Service
         public void Incluir(ProdutoModel produto)
         {
             _produtoController.Incluir(produto);
+        }
+
+        /// <summary>
+        /// Read to the end here, so the connection is closed before the caller uses the list.
+        /// </summary>
+        public List<ProdutoModel> AutoCompleteDescricao()
+        {
+            return _produtoController.AutoCompleteDescricao().ToList();
+        }
+
+        public void Editar(ProdutoModel produto)
+        {
+            _produtoController.Editar(produto);
+        }
+
+        public void Excluir(Guid produtoId)
+        {
+            _produtoController.Excluir(produtoId);
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Configuration;
 using System.Reflection;
+using Newtonsoft.Json;
+using SysControl.Shared.Model;
 
 namespace SysControl.Utils
 {
@@ -14,6 +16,12 @@ namespace SysControl.Utils
         public static void SetLastAddedProductCode(string codigo) => Set("LastAddedProductCode", codigo);
 
         public static string GetBackupPath() => ConfigurationManager.AppSettings["BackupPath"];
+
+        public static void SetBackupPath(string pasta) => Set("BackupPath", pasta);
+
+        public static Juros GetJuros() => JsonConvert.DeserializeObject<Juros>(ConfigurationManager.AppSettings["Juros"]);
+
+        public static void SetJuros(Juros juros) => Set("Juros", JsonConvert.SerializeObject(juros));
 
         private static void Set(string chave, string valor)
         {
