@@ -6,8 +6,8 @@ using System.Windows.Forms;
 namespace SysControl.Tests
 {
     /// <summary>
-    /// Runs code that shows message boxes and closes each one as soon as it is up, keeping its
-    /// caption.
+    /// Runs code that shows message boxes on this thread and closes each one as soon as it is up,
+    /// keeping its caption.
     /// </summary>
     public static class Dialogs
     {
@@ -18,7 +18,7 @@ namespace SysControl.Tests
             {
                 timer.Tick += (s, e) =>
                 {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && !f.InvokeRequired).ToList())
                     {
                         titulos.Add(form.Text);
                         form.Close();

@@ -6,6 +6,7 @@ using Xunit;
 
 namespace SysControl.Tests
 {
+    [Collection("Configuracao")]
     public class ProdutoTests
     {
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using SysControl.Model;
 using SysControl.Shared.Extensions;
+using SysControl.Shared.Model;
+using SysControl.Utils;
 using Xunit;
 
 namespace SysControl.Tests
@@ -25,6 +27,48 @@ namespace SysControl.Tests
         public void LastDay_DaOUltimoDiaDoMes(int ano, int mes, int ultimo)
         {
             Assert.Equal(ultimo, new DateTime(ano, mes, 10).LastDay());
+        }
+    }
+
+    [Collection("Configuracao")]
+    public class JurosTests
+    {
+        private static decimal[] Juros(Juros regra, int diasDeAtraso, decimal totalPagar = 300M)
+        {
+            var anterior = AppConfig.GetJuros();
+            try
+            {
+                AppConfig.SetJuros(regra);
+                var vencimento = DateTime.Today.AddDays(-diasDeAtraso);
+                return new[]
+                {
+                    new ParcelaModel { TotalPagar = totalPagar, DataVencimento = vencimento }.Juros,
+                    new Parcela.Model.ParcelaModel { TotalPagar = totalPagar, DataVencimento = vencimento }.Juros
+                };
+            }
+            finally
+            {
+                AppConfig.SetJuros(anterior);
+            }
+        }
+
+        [Fact]
+        public void Padrao_CobraOsDiasDeAtrasoMaisUmPorCentoAoMes()
+        {
+            var padrao = new Juros();
+
+            Assert.Equal(new[] { 11M, 11M }, Juros(padrao, 10));
+            Assert.Equal(new[] { 0M, 0M }, Juros(padrao, 0));
+            Assert.Equal(new[] { 0M, 0M }, Juros(padrao, 10, 0M));
+        }
+
+        [Fact]
+        public void Custom_NadaEntre16E29DiasETaxaMaiorDepoisDe30()
+        {
+            var custom = new Juros { Custom = true, Ate15dias = 2M, Maior30dias = 5M };
+
+            Assert.Equal(new[] { 0M, 0M }, Juros(custom, 20));
+            Assert.Equal(new[] { 15M, 15M }, Juros(custom, 40));
         }
     }
 }
