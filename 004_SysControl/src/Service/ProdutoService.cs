@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using SysControl.Controller;
 using SysControl.Model;
 
@@ -10,6 +12,19 @@ namespace SysControl.Service
         public void Incluir(ProdutoModel produto)
         {
             _produtoController.Incluir(produto);
+        }
+
+        public ProdutoModel Get(string codigo)
+        {
+            return _produtoController.Get(codigo);
+        }
+
+        /// <summary>
+        /// Read to the end here, so the controller closes its connection.
+        /// </summary>
+        public List<ProdutoModel> AutoCompleteDescricao()
+        {
+            return _produtoController.AutoCompleteDescricao().ToList();
         }
     }
 }

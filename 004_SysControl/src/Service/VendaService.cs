@@ -28,6 +28,14 @@ namespace SysControl.Service
             });
         }
 
+        /// <summary>
+        /// The saved sale, or null when it was rolled back.
+        /// </summary>
+        public VendaModel Incluir(VendaModel venda)
+        {
+            return _vendaController.Incluir(venda);
+        }
+
         public VendaModel Editar(VendaModel venda)
         {
             return _vendaController.Editar(venda);

@@ -1,0 +1,93 @@
+using System;
+using System.Linq;
+using SysControl.Controller;
+using SysControl.Model;
+using SysControl.Pages;
+using SysControl.Service;
+using SysControl.Shared.Enums;
+using Xunit;
+using VendaModel = SysControl.Venda.Model.VendaModel;
+
+// Registering a product saves the config file (AppConfig.SetLastAddedProductCode) while other test
+// classes read it for their connection strings; run in parallel, a read catches it half-written.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SysControl.Tests
+{
+    public class VendaTests
+    {
+        private readonly ProdutoService _produtoService = new ProdutoService();
+        private readonly VendaService _vendaService = new VendaService();
+
+        private ProdutoModel NovoProduto(decimal preco, int quantidade)
+        {
+            var produto = new ProdutoModel
+            {
+                Codigo = "T" + Guid.NewGuid().ToString("N").Substring(0, 12), Descricao = "Produto venda",
+                Detalhamento = "", Quantidade = quantidade, Tamanho = "", PrecoCusto = 1M, PrecoVenda = preco, IsAtivo = true
+            };
+            Dialogs.Fechando(() => _produtoService.Incluir(produto));
+            return produto;
+        }
+
+        private static ProdutoVendaModel Item(ProdutoModel p, int quantidade, decimal desconto = 0M) => new ProdutoVendaModel
+        {
+            Id = p.Id, Codigo = p.Codigo, Descricao = p.Descricao, Quantidade = quantidade, Tamanho = p.Tamanho,
+            PrecoVenda = p.PrecoVenda, PrecoDesconto = desconto
+        };
+
+        [Fact]
+        public void Incluir_CarneEmTres_SalvaItensParcelasEBaixaEstoque()
+        {
+            var camisa = NovoProduto(19.90M, 10);
+            var calca = NovoProduto(80M, 5);
+            var itens = new[] { Item(camisa, 2), Item(calca, 1, 60M) }.ToList();
+            var total = itens.Sum(i => i.Total);
+            var venda = new VendaModel
+            {
+                ClienteId = Guid.NewGuid(), DataVenda = DateTime.Now, ValorVenda = total, TotalPagar = total,
+                Status = StatusDaVenda.EmDia, FormaPagamento = FormaDePagamento.Carne, Produtos = itens,
+                Parcelas = FrmInicarVenda.GerarParcelas(total, 3, new DateTime(2003, 1, 31))
+            };
+
+            Assert.NotNull(_vendaService.Incluir(venda));
+
+            var salva = _vendaService.GetAsync(venda.Id).Result;
+            Assert.Equal(99.80M, salva.TotalPagar);
+            Assert.Equal(FormaDePagamento.Carne, salva.FormaPagamento);
+            Assert.Equal(2, salva.Produtos.Count);
+            Assert.Equal(2, salva.Produtos.Single(p => p.Codigo == camisa.Codigo).Quantidade);
+            Assert.Equal(1, salva.Produtos.Single(p => p.Codigo == calca.Codigo).Quantidade);
+
+            var parcelas = new ParcelaService().GetByVendaIdAsync(venda.Id).Result.OrderBy(p => p.DataVencimento).ToList();
+            Assert.Equal(new[] { 33.28M, 33.26M, 33.26M }, parcelas.Select(p => p.TotalPagar));
+            Assert.Equal(new[] { new DateTime(2003, 1, 31), new DateTime(2003, 2, 28), new DateTime(2003, 3, 31) },
+                parcelas.Select(p => p.DataVencimento));
+            Assert.All(parcelas, p => Assert.Equal(StatusDaVenda.EmDia, p.Status));
+
+            Assert.Equal(8, _produtoService.Get(camisa.Codigo).Quantidade);
+            Assert.Equal(4, _produtoService.Get(calca.Codigo).Quantidade);
+        }
+
+        [Fact]
+        public void Incluir_ProdutoInexistente_DesfazTudo()
+        {
+            var camisa = NovoProduto(30M, 5);
+            var fantasma = new ProdutoModel { Codigo = "X", Descricao = "Fantasma", Tamanho = "", PrecoVenda = 10M };
+            var venda = new VendaModel
+            {
+                ClienteId = Guid.NewGuid(), DataVenda = DateTime.Now, ValorVenda = 40M, TotalPagar = 40M,
+                Status = StatusDaVenda.EmDia, FormaPagamento = FormaDePagamento.Carne,
+                Produtos = { Item(camisa, 1), Item(fantasma, 1) },
+                Parcelas = FrmInicarVenda.GerarParcelas(40M, 2, new DateTime(2003, 5, 10))
+            };
+
+            Assert.Null(_vendaService.Incluir(venda));
+
+            Assert.Null(_vendaService.GetAsync(venda.Id).Result);
+            Assert.Empty(new ProdutoVendaController().GetByVendaId(venda.Id).ToList());
+            Assert.Empty(new ParcelaService().GetByVendaIdAsync(venda.Id).Result);
+            Assert.Equal(5, _produtoService.Get(camisa.Codigo).Quantidade);
+        }
+    }
+}
