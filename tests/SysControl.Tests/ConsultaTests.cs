@@ -11,18 +11,6 @@ using Xunit;
 
 namespace SysControl.Tests
 {
-    /// <summary>
-    /// Tests that write the program's config file (a product's Incluir keeps its code there; the
-    /// Juros setting) or show message boxes run alone, after the parallel ones: a write running
-    /// while another test reads the file (every controller reads its connection string) can make
-    /// that read fail.
-    /// </summary>
-    [CollectionDefinition("Configuracao", DisableParallelization = true)]
-    public class ConfiguracaoCollection
-    {
-    }
-
-    [Collection("Configuracao")]
     public class ConsultaTests
     {
         [Fact]
@@ -80,7 +68,6 @@ namespace SysControl.Tests
     /// <summary>
     /// Changes the Juros setting that every ParcelaModel reads, and puts the previous value back.
     /// </summary>
-    [Collection("Configuracao")]
     public class ConfiguracaoTests
     {
         [Fact]

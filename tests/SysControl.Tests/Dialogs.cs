@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
+// Tests run one at a time: saving a setting rewrites the config file that every controller reads
+// its connection string from, and a read during the write fails.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace SysControl.Tests
 {
     /// <summary>

@@ -6,7 +6,6 @@ using Xunit;
 
 namespace SysControl.Tests
 {
-    [Collection("Configuracao")]
     public class ProdutoTests
     {
         [Fact]

@@ -30,7 +30,6 @@ namespace SysControl.Tests
         }
     }
 
-    [Collection("Configuracao")]
     public class JurosTests
     {
         private static decimal[] Juros(Juros regra, int diasDeAtraso, decimal totalPagar = 300M)

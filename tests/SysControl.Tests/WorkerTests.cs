@@ -13,7 +13,6 @@ using ParcelaController = SysControl.Parcela.Controllers.ParcelaController;
 
 namespace SysControl.Tests
 {
-    [Collection("Configuracao")]
     public class WorkerTests
     {
         private static VendaModel Venda(decimal totalPagar, StatusDaVenda status, params ParcelaModel[] parcelas)

@@ -15,6 +15,11 @@ namespace SysControl.Service
             _produtoController.Incluir(produto);
         }
 
+        public ProdutoModel Get(string codigo)
+        {
+            return _produtoController.Get(codigo);
+        }
+
         /// <summary>
         /// Read to the end here, so the connection is closed before the caller uses the list.
         /// </summary>
