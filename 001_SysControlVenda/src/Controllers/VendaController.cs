@@ -285,9 +285,9 @@ namespace SysControl.Venda.Controllers
                 throw new Exception(ex.HandleMessage());
             }
 
-            // With no rows, or when enumeration stops early, the reader is never closed and
-            // Desonectar is never called here.
-            if (reader != null && reader.HasRows)
+            // When enumeration stops early, the reader is never closed and Desonectar is never
+            // called here.
+            if (reader != null)
             {
                 while (reader.Read())
                 {

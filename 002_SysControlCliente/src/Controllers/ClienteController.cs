@@ -3,6 +3,7 @@ using SysControl.Cliente.Model;
 using SysControl.Shared.DataBase;
 using SysControl.Shared.Extensions;
 using System;
+using System.Collections.Generic;
 
 namespace SysControl.Cliente.Controllers
 {
@@ -153,6 +154,51 @@ namespace SysControl.Cliente.Controllers
                 dataReader.Close();
 
                 return cliente;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.HandleMessage());
+            }
+            finally
+            {
+                _connection.Desonectar();
+            }
+        }
+
+        /// <summary>
+        /// Customers whose name contains the text, in name order; the list is read to the end
+        /// before the connection closes.
+        /// </summary>
+        public List<ClienteModel> GetByNome(string nome)
+        {
+            var command = new MySqlCommand();
+
+            try
+            {
+                command.Connection = _connection.Conectar();
+                command.CommandText = "SELECT * FROM cliente WHERE Nome LIKE @nome ORDER BY Nome";
+                command.Parameters.AddWithValue("@nome", "%" + nome + "%");
+
+                var dataReader = command.ExecuteReader();
+                var clientes = new List<ClienteModel>();
+                while (dataReader.Read())
+                {
+                    clientes.Add(new ClienteModel
+                    {
+                        Id = dataReader.GetGuid("Id"),
+                        Nome = dataReader.GetString("Nome"),
+                        Apelido = dataReader.GetString("Apelido"),
+                        Cpf = dataReader.GetString("Cpf"),
+                        Celular = dataReader.GetString("Celular"),
+                        Telefone = dataReader.GetString("Telefone"),
+                        EnderecoId = dataReader.GetGuid("EnderecoId"),
+                        Observacao = dataReader.GetString("Observacao"),
+                        IsAtivo = dataReader.GetBoolean("IsAtivo")
+                    });
+                }
+                dataReader.Close();
+
+                return clientes;
             }
             catch (Exception ex)
             {

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using SysControl.Cliente.Model;
 using SysControl.Controller;
 using SysControl.Venda.Controllers;
 using SysControl.Venda.Model;
@@ -31,6 +33,24 @@ namespace SysControl.Service
         public VendaModel Editar(VendaModel venda)
         {
             return _vendaController.Editar(venda);
+        }
+
+        /// <summary>
+        /// Read to the end here, so the connection is closed before the caller uses the lists.
+        /// </summary>
+        public List<VendaModel> GetComprasCliente(Guid clienteId)
+        {
+            return _vendaController.GetComprasCliente(clienteId).ToList();
+        }
+
+        public List<ClienteModel> GetDevedores(DateTime dataInicial, DateTime dataFinal)
+        {
+            return _vendaController.GetDevedores(dataInicial, dataFinal).ToList();
+        }
+
+        public Guid ExluirParaDevolucao(Guid vendaId)
+        {
+            return _vendaController.ExluirParaDevolucao(vendaId);
         }
     }
 }
