@@ -5,7 +5,7 @@
 set -eu
 cd "$(dirname "$0")"
 need=""
-for p in mono-complete mariadb-server xvfb libgdiplus xauth imagemagick fonts-urw-base35; do
+for p in mono-complete mariadb-server xvfb libgdiplus xauth imagemagick fonts-urw-base35 locales; do
     dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
 done
 command -v python3 >/dev/null || need="$need python3"
@@ -13,6 +13,8 @@ if [ -n "$need" ]; then
     apt-get update
     DEBIAN_FRONTEND=noninteractive apt-get install -y $need
 fi
+# The screens run in pt-BR (LANG=pt_BR.UTF-8); without the locale Mono reads text as ASCII.
+locale -a | grep -qi "^pt_BR.utf8$" || localedef -i pt_BR -f UTF-8 pt_BR.UTF-8
 if ! mysqladmin -u root ping >/dev/null 2>&1; then
     mkdir -p /run/mysqld && chown mysql:mysql /run/mysqld
     (mysqld_safe >/dev/null 2>&1 &)

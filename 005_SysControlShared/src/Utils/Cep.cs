@@ -22,9 +22,6 @@ namespace SysControl.Shared.Utils
 
                 using (var request = new WebClient())
                 {
-                    // The service answers in UTF-8; the machine's default encoding (ASCII under
-                    // Mono without the pt_BR.UTF-8 locale) would turn "São" into "S??o".
-                    request.Encoding = System.Text.Encoding.UTF8;
                     var response = request.DownloadString(ConfigurationManager.AppSettings["CepUrl"] + "?cep=" + cep + "&formato=json");
                     var resultado = JsonConvert.DeserializeObject<EnderecoRequest>(response);
 
