@@ -244,9 +244,9 @@ namespace SysControl.Pages
             if (_venda.TotalPagar <= 0.00m)
                 _venda.Status = Enums.StatusDaVenda.Pago;
 
-            // Read before the box is reset below, otherwise the recorded payment would lose the
-            // amount received.
-            decimal valorPago = Convert.ToDecimal(txtValorRecebido.Text);
+            // The amount kept, received less the change (200,00 received on 180,00 records
+            // 180,00), read before the box is reset below.
+            decimal valorPago = Convert.ToDecimal(txtValorRecebido.Text) - Convert.ToDecimal(txtTroco.Text);
 
             txtTotal.Text = _venda.TotalPagar.ToString();
             txtValorRecebido.Text = "0.00";
