@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using SysControl.Controller;
 using SysControl.Model;
 
@@ -10,6 +13,14 @@ namespace SysControl.Service
         public bool Incluir(PagamentoModel pagamento)
         {
             return _pagamentoController.Incluir(pagamento);
+        }
+
+        /// <summary>
+        /// Read to the end here, so the connection is closed before the caller uses the list.
+        /// </summary>
+        public List<PagamentoModel> GetPagamentos(Guid origemId)
+        {
+            return _pagamentoController.GetPagamentos(origemId).ToList();
         }
     }
 }

@@ -28,6 +28,11 @@ namespace SysControl.Service
             });
         }
 
+        public VendaModel Get(Guid vendaId)
+        {
+            return _vendaController.Get(vendaId);
+        }
+
         public VendaModel Editar(VendaModel venda)
         {
             return _vendaController.Editar(venda);
