@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using SysControl.Model;
+using SysControl.Pages;
+using SysControl.Service;
+using SysControl.Shared.Enums;
+using SysControl.Venda.Controllers;
+using Xunit;
+using ParcelaVenda = SysControl.Parcela.Model.ParcelaModel;
+using VendaModel = SysControl.Venda.Model.VendaModel;
+
+// Mono's WinForms hangs when two test classes build forms or message boxes on two threads at once
+// (seen with ProdutoTests), so the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SysControl.Tests
+{
+    /// <summary>
+    /// The details screen reloads in the background after each change; the tests show it and wait
+    /// for each reload, so no reload is left running when the tests end.
+    /// </summary>
+    public class PagamentoTests
+    {
+        private static VendaModel NovaVenda(decimal valor, params int[] vencimentos)
+        {
+            return new VendaController().Incluir(new VendaModel
+            {
+                ClienteId = Guid.NewGuid(), DataVenda = DateTime.Today, ValorVenda = valor, TotalPagar = valor,
+                Status = StatusDaVenda.EmDia,
+                Parcelas = vencimentos.Select(d => new ParcelaVenda
+                {
+                    ValorParcela = valor / vencimentos.Length, TotalPagar = valor / vencimentos.Length,
+                    DataVencimento = DateTime.Today.AddDays(d), Status = StatusDaVenda.EmDia
+                }).ToList()
+            });
+        }
+
+        private static T Achar<T>(Form form, string nome) where T : Control
+        {
+            return (T)form.Controls.Find(nome, true).Single();
+        }
+
+        private static void Esperar(Func<bool> pronto)
+        {
+            var limite = DateTime.Now.AddSeconds(10);
+            while (!pronto() && DateTime.Now < limite)
+                Application.DoEvents();
+            Assert.True(pronto());
+        }
+
+        private static FrmClienteVendaDetalhes Detalhes(VendaModel venda, out DataGridView parcelas)
+        {
+            var frm = new FrmClienteVendaDetalhes(venda.Id, new FrmClienteDetalhes(venda.ClienteId));
+            frm.Show();
+            var grid = parcelas = Achar<DataGridView>(frm, "parcelasDataGrid");
+            Esperar(() => grid.RowCount > 0);
+            return frm;
+        }
+
+        [Fact]
+        public void PagarParcela_EmDuasPartes_QuitaParcelaEVendaSemFicarNegativo()
+        {
+            var venda = NovaVenda(100M, 10);
+            var parcelaId = venda.Parcelas[0].Id;
+            var pagamentoService = new PagamentoService();
+
+            using (var detalhes = Detalhes(venda, out var grid))
+            {
+                List<string> Pagar(string valor)
+                {
+                    using (var frm = new FrmClientePagarParcela(detalhes, parcelaId, venda.Id))
+                    {
+                        frm.Show();
+                        Achar<TextBox>(frm, "txtValorRecebido").Text = valor;
+                        return Dialogs.Fechando(() => Achar<Button>(frm, "btnPagar").PerformClick());
+                    }
+                }
+
+                Assert.Equal(new[] { "Atenção" }, Pagar("0,00"));
+                Assert.Empty(pagamentoService.GetPagamentos(parcelaId));
+
+                Assert.Empty(Pagar("40,00"));
+                Esperar(() => (decimal)grid.Rows[0].Cells[2].Value == 60M);
+                Assert.Equal(StatusDaVenda.EmDia, new ParcelaService().Get(parcelaId).Status);
+                Assert.Equal(60M, new VendaService().Get(venda.Id).TotalPagar);
+
+                Assert.Empty(Pagar("70,00"));
+                Esperar(() => (string)grid.Rows[0].Cells[5].Value == "Pago");
+            }
+
+            Assert.Equal(0M, new ParcelaService().Get(parcelaId).TotalPagar);
+            var vendaPaga = new VendaService().Get(venda.Id);
+            Assert.Equal((0M, StatusDaVenda.Pago), (vendaPaga.TotalPagar, vendaPaga.Status));
+
+            var pagamentos = pagamentoService.GetPagamentos(parcelaId).OrderBy(p => p.ValorPago).ToList();
+            Assert.Equal(new[] { 40M, 70M }, pagamentos.Select(p => p.ValorPago));
+            Assert.All(pagamentos, p => Assert.Equal((TipoPagamento.Parcela, DateTime.Today), (p.TipoPagamento, p.DataPagamento)));
+            Assert.Equal(pagamentos.Select(p => p.Id), pagamentoService.GetPagamentos(venda.Id).OrderBy(p => p.ValorPago).Select(p => p.Id));
+        }
+
+        [Fact]
+        public void AlterarValores_RecusaDataInvalidaSemSalvarNadaDepoisSalvaTodas()
+        {
+            var venda = NovaVenda(200M, 30, 60);
+            var parcelaService = new ParcelaService();
+            var lidas = venda.Parcelas.Select(p => new ParcelaModel
+            {
+                Id = p.Id, VendaId = venda.Id, ValorParcela = p.ValorParcela, TotalPagar = p.TotalPagar,
+                DataVencimento = p.DataVencimento, Status = p.Status
+            }).ToList();
+
+            using (var detalhes = Detalhes(venda, out var parcelas))
+            using (var frm = new FrmAlterarValorParcela(detalhes, lidas))
+            {
+                frm.Show();
+                var grid = Achar<DataGridView>(frm, "parcelasDataGrid");
+                var salvar = Achar<Button>(frm, "btnSalvar");
+                grid.Rows[0].Cells[0].Value = "120,00";
+                grid.Rows[1].Cells[2].Value = "31/02/2031";
+
+                Assert.Equal(new[] { "Valor inválido" }, Dialogs.Fechando(() => salvar.PerformClick()));
+                Assert.All(venda.Parcelas, p => Assert.Equal(100M, parcelaService.Get(p.Id).ValorParcela));
+
+                grid.Rows[1].Cells[2].Value = "28/02/2031";
+                Assert.Empty(Dialogs.Fechando(() => salvar.PerformClick()));
+                Esperar(() => (decimal)parcelas.Rows[0].Cells[1].Value == 120M);
+            }
+
+            var primeira = parcelaService.Get(venda.Parcelas[0].Id);
+            Assert.Equal((120M, 100M, DateTime.Today.AddDays(30)), (primeira.ValorParcela, primeira.TotalPagar, primeira.DataVencimento));
+            Assert.Equal(new DateTime(2031, 2, 28), parcelaService.Get(venda.Parcelas[1].Id).DataVencimento);
+        }
+
+        [Fact]
+        public void PagarVendaSemParcelas_ComoOsDetalhesDaVenda()
+        {
+            var vendaService = new VendaService();
+            var venda = vendaService.Get(NovaVenda(200M).Id);
+
+            venda.TotalPagar = 0M;
+            venda.Status = StatusDaVenda.Pago;
+            vendaService.Editar(venda);
+            new PagamentoService().Incluir(new PagamentoModel
+            {
+                OrigemId = venda.Id, DataPagamento = DateTime.Today, ValorPago = 180M, TipoPagamento = TipoPagamento.Venda
+            });
+
+            var paga = vendaService.Get(venda.Id);
+            Assert.Equal((0M, StatusDaVenda.Pago), (paga.TotalPagar, paga.Status));
+            var pagamento = Assert.Single(new PagamentoService().GetPagamentos(venda.Id));
+            Assert.Equal((180M, TipoPagamento.Venda), (pagamento.ValorPago, pagamento.TipoPagamento));
+        }
+    }
+}
