@@ -4,7 +4,8 @@ using System.Linq;
 using System.Windows.Forms;
 
 // Tests run one at a time: saving a setting rewrites the config file that every controller reads
-// its connection string from, and a read during the write fails.
+// its connection string from, and a read during the write fails; and Mono's WinForms hangs when
+// forms or message boxes are built on two threads at once.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SysControl.Tests

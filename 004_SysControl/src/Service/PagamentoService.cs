@@ -24,5 +24,13 @@ namespace SysControl.Service
             return _pagamentoController.HistoricoSaldo(dataInicial, dataFinal)
                 .GroupBy(p => new DateTime(p.DataPagamento.Year, p.DataPagamento.Month, 1)).OrderBy(g => g.Key).ToList();
         }
+
+        /// <summary>
+        /// Read to the end here, so the connection is closed before the caller uses the list.
+        /// </summary>
+        public List<PagamentoModel> GetPagamentos(Guid origemId)
+        {
+            return _pagamentoController.GetPagamentos(origemId).ToList();
+        }
     }
 }

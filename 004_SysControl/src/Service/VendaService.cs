@@ -38,6 +38,11 @@ namespace SysControl.Service
             return _vendaController.Incluir(venda);
         }
 
+        public VendaModel Get(Guid vendaId)
+        {
+            return _vendaController.Get(vendaId);
+        }
+
         public VendaModel Editar(VendaModel venda)
         {
             return _vendaController.Editar(venda);
