@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.Reflection;
 using Newtonsoft.Json;
+using SysControl.Configuration.Service;
 using SysControl.Shared.Model;
 
 namespace SysControl.Utils
@@ -19,7 +20,7 @@ namespace SysControl.Utils
 
         public static void SetBackupPath(string pasta) => Set("BackupPath", pasta);
 
-        public static Juros GetJuros() => JsonConvert.DeserializeObject<Juros>(ConfigurationManager.AppSettings["Juros"]);
+        public static Juros GetJuros() => new ConfigurationService().Get().Juros;
 
         public static void SetJuros(Juros juros) => Set("Juros", JsonConvert.SerializeObject(juros));
 
