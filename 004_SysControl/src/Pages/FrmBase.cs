@@ -14,9 +14,15 @@ namespace SysControl.Pages
         /// </summary>
         public decimal VersaoLocal { get; } = 1.0M;
 
+        /// <summary>
+        /// One font for every screen. Message boxes that a closed screen owns are finalized later
+        /// and lay that screen out again; a font of the screen's own would be finalized by then.
+        /// </summary>
+        private static readonly Font Fonte = new Font("Segoe UI", 9.75F);
+
         public FrmBase()
         {
-            Font = new Font("Segoe UI", 9.75F);
+            Font = Fonte;
             StartPosition = FormStartPosition.CenterParent;
 
             // Screens shown with ShowDialog are left to the finalizer, which under Mono lays out
