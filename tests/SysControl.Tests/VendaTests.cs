@@ -1,11 +1,14 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using SysControl.Controller;
 using SysControl.Model;
 using SysControl.Pages;
 using SysControl.Service;
 using SysControl.Shared.Enums;
+using SysControl.Shared.Extensions;
 using Xunit;
+using ClienteModel = SysControl.Cliente.Model.ClienteModel;
 using VendaModel = SysControl.Venda.Model.VendaModel;
 
 
@@ -64,6 +67,51 @@ namespace SysControl.Tests
 
             Assert.Equal(8, _produtoService.Get(camisa.Codigo).Quantidade);
             Assert.Equal(4, _produtoService.Get(calca.Codigo).Quantidade);
+        }
+
+        /// <summary>
+        /// A code added twice adds to its cart line, so the sale holds one row a product, which
+        /// Devolução gives back to the stock.
+        /// </summary>
+        [Fact]
+        public void IniciarVenda_MesmoCodigoDuasVezes_UmaLinhaEDevolucaoDevolveOEstoque()
+        {
+            var camisa = NovoProduto(10M, 10);
+            var calca = NovoProduto(50M, 4);
+            var cliente = new ClienteModel { Id = Guid.NewGuid(), Nome = "Venda" };
+
+            using (var frm = new FrmInicarVenda())
+            {
+                frm.Show();
+                T Achar<T>(string nome) where T : Control => (T)frm.Controls.Find(nome, true).Single();
+                void Adicionar(string codigo, int quantidade)
+                {
+                    Achar<TextBox>("txtCodigo").Text = codigo;
+                    Achar<NumericUpDown>("numQuantidade").Value = quantidade;
+                    Achar<Button>("btnAdicionar").PerformClick();
+                }
+
+                frm.SelecionarCliente(cliente);
+                Adicionar(camisa.Codigo, 2);
+                Adicionar(calca.Codigo, 1);
+                Adicionar(camisa.Codigo, 3);
+
+                var grid = Achar<DataGridView>("dgvCarrinho");
+                Assert.Equal(2, grid.RowCount);
+                Assert.Equal((5, "50,00"), ((int)grid.Rows[0].Cells[2].Value, (string)grid.Rows[0].Cells[5].Value));
+                Assert.Equal("Total: 100,00", Achar<Label>("lblTotal").Text);
+
+                var formas = Achar<ComboBox>("cbFormaPagamento");
+                formas.SelectedIndex = formas.Items.IndexOf(FormaDePagamento.Dinheiro.GetDescription());
+                Assert.Equal(new[] { "Sucesso!" }, Dialogs.Fechando(() => Achar<Button>("btnFinalizar").PerformClick()));
+            }
+
+            var venda = _vendaService.GetAsync(_vendaService.GetComprasCliente(cliente.Id).Single().Id).Result;
+            Assert.Equal(5, venda.Produtos.Single(p => p.Codigo == camisa.Codigo).Quantidade);
+            Assert.Equal(5, _produtoService.Get(camisa.Codigo).Quantidade);
+
+            Assert.Equal(venda.Id, _vendaService.ExluirParaDevolucao(venda.Id));
+            Assert.Equal((10, 4), (_produtoService.Get(camisa.Codigo).Quantidade, _produtoService.Get(calca.Codigo).Quantidade));
         }
 
         [Fact]

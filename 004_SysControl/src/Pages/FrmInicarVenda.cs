@@ -125,16 +125,22 @@ namespace SysControl.Pages
                 return;
             }
 
-            // The item's Id is the product's, which VendaController.Incluir lowers the stock by.
-            var item = new ProdutoVendaModel
+            // The item's Id is the product's, which VendaController.Incluir lowers the stock by and
+            // ExluirParaDevolucao reads one row of; a product already in the cart adds to its line.
+            var item = _carrinho.FirstOrDefault(p => p.Id == produto.Id);
+            if (item == null)
             {
-                Id = produto.Id, Codigo = produto.Codigo, Descricao = produto.Descricao, Tamanho = produto.Tamanho,
-                Quantidade = Convert.ToInt32(numQuantidade.Value), PrecoVenda = produto.PrecoVenda,
-                PrecoDesconto = txtDesconto.Value
-            };
-            _carrinho.Add(item);
-            dgvCarrinho.Rows.Add(item.Codigo, item.Descricao, item.Quantidade, item.PrecoVenda.ToString("N2"),
-                item.PrecoDesconto.ToString("N2"), item.Total.ToString("N2"));
+                item = new ProdutoVendaModel
+                {
+                    Id = produto.Id, Codigo = produto.Codigo, Descricao = produto.Descricao, Tamanho = produto.Tamanho,
+                    PrecoVenda = produto.PrecoVenda, PrecoDesconto = txtDesconto.Value
+                };
+                _carrinho.Add(item);
+                dgvCarrinho.Rows.Add();
+            }
+            item.Quantidade += Convert.ToInt32(numQuantidade.Value);
+            dgvCarrinho.Rows[_carrinho.IndexOf(item)].SetValues(item.Codigo, item.Descricao, item.Quantidade,
+                item.PrecoVenda.ToString("N2"), item.PrecoDesconto.ToString("N2"), item.Total.ToString("N2"));
             lblTotal.Text = "Total: " + _carrinho.Sum(p => p.Total).ToString("N2");
 
             txtCodigo.Clear();
