@@ -55,18 +55,22 @@ namespace SysControl.Tests
             return frm;
         }
 
+        /// <summary>
+        /// The first instalment is 10 days late: 100,00 + 10,33 of Juros. The sale keeps the sum of
+        /// its instalments, and a payment records no more than the amount due.
+        /// </summary>
         [Fact]
-        public void PagarParcela_EmDuasPartes_QuitaParcelaEVendaSemFicarNegativo()
+        public void PagarParcela_EmDuasPartesComTroco_VendaSegueASomaDasParcelas()
         {
-            var venda = NovaVenda(100M, 10);
+            var venda = NovaVenda(200M, -10, 30);
             var parcelaId = venda.Parcelas[0].Id;
             var pagamentoService = new PagamentoService();
 
             using (var detalhes = Detalhes(venda, out var grid))
             {
-                List<string> Pagar(string valor)
+                List<string> Pagar(Guid id, string valor)
                 {
-                    using (var frm = new FrmClientePagarParcela(detalhes, parcelaId, venda.Id))
+                    using (var frm = new FrmClientePagarParcela(detalhes, id, venda.Id))
                     {
                         frm.Show();
                         Achar<TextBox>(frm, "txtValorRecebido").Text = valor;
@@ -74,16 +78,21 @@ namespace SysControl.Tests
                     }
                 }
 
-                Assert.Equal(new[] { "Atenção" }, Pagar("0,00"));
+                Assert.Equal(new[] { "Atenção" }, Pagar(parcelaId, "0,00"));
                 Assert.Empty(pagamentoService.GetPagamentos(parcelaId));
 
-                Assert.Empty(Pagar("40,00"));
-                Esperar(() => (decimal)grid.Rows[0].Cells[2].Value == 60M);
+                Assert.Empty(Pagar(parcelaId, "50,00"));
+                Esperar(() => (decimal)grid.Rows[0].Cells[2].Value == 60.33M);
                 Assert.Equal(StatusDaVenda.EmDia, new ParcelaService().Get(parcelaId).Status);
-                Assert.Equal(60M, new VendaService().Get(venda.Id).TotalPagar);
+                Assert.Equal(160.33M, new VendaService().Get(venda.Id).TotalPagar);
 
-                Assert.Empty(Pagar("70,00"));
+                Assert.Empty(Pagar(parcelaId, "100,00"));
                 Esperar(() => (string)grid.Rows[0].Cells[5].Value == "Pago");
+                var metade = new VendaService().Get(venda.Id);
+                Assert.Equal((100M, StatusDaVenda.EmDia), (metade.TotalPagar, metade.Status));
+
+                Assert.Empty(Pagar(venda.Parcelas[1].Id, "120,00"));
+                Esperar(() => (string)grid.Rows[1].Cells[5].Value == "Pago");
             }
 
             Assert.Equal(0M, new ParcelaService().Get(parcelaId).TotalPagar);
@@ -91,9 +100,9 @@ namespace SysControl.Tests
             Assert.Equal((0M, StatusDaVenda.Pago), (vendaPaga.TotalPagar, vendaPaga.Status));
 
             var pagamentos = pagamentoService.GetPagamentos(parcelaId).OrderBy(p => p.ValorPago).ToList();
-            Assert.Equal(new[] { 40M, 70M }, pagamentos.Select(p => p.ValorPago));
+            Assert.Equal(new[] { 50M, 70.53M }, pagamentos.Select(p => p.ValorPago));
             Assert.All(pagamentos, p => Assert.Equal((TipoPagamento.Parcela, DateTime.Today), (p.TipoPagamento, p.DataPagamento)));
-            Assert.Equal(pagamentos.Select(p => p.Id), pagamentoService.GetPagamentos(venda.Id).OrderBy(p => p.ValorPago).Select(p => p.Id));
+            Assert.Equal(new[] { 50M, 70.53M, 100M }, pagamentoService.GetPagamentos(venda.Id).Select(p => p.ValorPago).OrderBy(v => v));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using SysControl.CustomControls;
 using SysControl.Model;
@@ -11,7 +12,8 @@ namespace SysControl.Pages
 {
     /// <summary>
     /// Pays one instalment, in full or in part. The amount received comes off the amount due
-    /// (TotalPagar + Juros) and off the sale's TotalPagar, and is recorded as a payment.
+    /// (TotalPagar + Juros) and is recorded as a payment, up to the amount due (the rest is
+    /// change); the sale's TotalPagar becomes the sum of its instalments' TotalPagar.
     /// </summary>
     public class FrmClientePagarParcela : FrmBase
     {
@@ -81,12 +83,12 @@ namespace SysControl.Pages
             {
                 OrigemId = _parcela.Id,
                 DataPagamento = DateTime.Today,
-                ValorPago = valorRecebido,
+                ValorPago = Math.Min(valorRecebido, _valorDevido),
                 TipoPagamento = Enums.TipoPagamento.Parcela
             });
 
             var venda = _vendaService.Get(_vendaId);
-            venda.TotalPagar = Math.Max(venda.TotalPagar - valorRecebido, 0.00M);
+            venda.TotalPagar = _parcelaService.GetByVendaIdAsync(_vendaId).Result.Sum(p => p.TotalPagar);
             if (venda.TotalPagar == 0.00M)
                 venda.Status = Enums.StatusDaVenda.Pago;
             _vendaService.Editar(venda);
