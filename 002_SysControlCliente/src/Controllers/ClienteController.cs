@@ -138,18 +138,7 @@ namespace SysControl.Cliente.Controllers
                 ClienteModel cliente = null;
                 while (dataReader.Read())
                 {
-                    cliente = new ClienteModel
-                    {
-                        Id = dataReader.GetGuid("Id"),
-                        Nome = dataReader.GetString("Nome"),
-                        Apelido = dataReader.GetString("Apelido"),
-                        Cpf = dataReader.GetString("Cpf"),
-                        Celular = dataReader.GetString("Celular"),
-                        Telefone = dataReader.GetString("Telefone"),
-                        EnderecoId = dataReader.GetGuid("EnderecoId"),
-                        Observacao = dataReader.GetString("Observacao"),
-                        IsAtivo = dataReader.GetBoolean("IsAtivo")
-                    };
+                    cliente = Ler(dataReader);
                 }
                 dataReader.Close();
 
@@ -183,18 +172,7 @@ namespace SysControl.Cliente.Controllers
                 var clientes = new List<ClienteModel>();
                 while (dataReader.Read())
                 {
-                    clientes.Add(new ClienteModel
-                    {
-                        Id = dataReader.GetGuid("Id"),
-                        Nome = dataReader.GetString("Nome"),
-                        Apelido = dataReader.GetString("Apelido"),
-                        Cpf = dataReader.GetString("Cpf"),
-                        Celular = dataReader.GetString("Celular"),
-                        Telefone = dataReader.GetString("Telefone"),
-                        EnderecoId = dataReader.GetGuid("EnderecoId"),
-                        Observacao = dataReader.GetString("Observacao"),
-                        IsAtivo = dataReader.GetBoolean("IsAtivo")
-                    });
+                    clientes.Add(Ler(dataReader));
                 }
                 dataReader.Close();
 
@@ -208,6 +186,22 @@ namespace SysControl.Cliente.Controllers
             {
                 _connection.Desonectar();
             }
+        }
+
+        private static ClienteModel Ler(MySqlDataReader dataReader)
+        {
+            return new ClienteModel
+            {
+                Id = dataReader.GetGuid("Id"),
+                Nome = dataReader.GetString("Nome"),
+                Apelido = dataReader.GetString("Apelido"),
+                Cpf = dataReader.GetString("Cpf"),
+                Celular = dataReader.GetString("Celular"),
+                Telefone = dataReader.GetString("Telefone"),
+                EnderecoId = dataReader.GetGuid("EnderecoId"),
+                Observacao = dataReader.GetString("Observacao"),
+                IsAtivo = dataReader.GetBoolean("IsAtivo")
+            };
         }
     }
 }
