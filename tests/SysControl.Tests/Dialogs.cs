@@ -34,5 +34,13 @@ namespace SysControl.Tests
             }
             return titulos;
         }
+
+        /// <summary>
+        /// The form's one control of that name, at any depth.
+        /// </summary>
+        public static T Achar<T>(Form form, string nome) where T : Control
+        {
+            return (T)form.Controls.Find(nome, true).Single();
+        }
     }
 }

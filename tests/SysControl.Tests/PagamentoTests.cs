@@ -8,6 +8,7 @@ using SysControl.Service;
 using SysControl.Shared.Enums;
 using SysControl.Venda.Controllers;
 using Xunit;
+using static SysControl.Tests.Dialogs;
 using ParcelaVenda = SysControl.Parcela.Model.ParcelaModel;
 using VendaModel = SysControl.Venda.Model.VendaModel;
 
@@ -31,11 +32,6 @@ namespace SysControl.Tests
                     DataVencimento = DateTime.Today.AddDays(d), Status = StatusDaVenda.EmDia
                 }).ToList()
             });
-        }
-
-        private static T Achar<T>(Form form, string nome) where T : Control
-        {
-            return (T)form.Controls.Find(nome, true).Single();
         }
 
         private static void Esperar(Func<bool> pronto)

@@ -8,6 +8,7 @@ using SysControl.Service;
 using SysControl.Shared.Enums;
 using SysControl.Shared.Extensions;
 using Xunit;
+using static SysControl.Tests.Dialogs;
 using ClienteModel = SysControl.Cliente.Model.ClienteModel;
 using VendaModel = SysControl.Venda.Model.VendaModel;
 
@@ -83,12 +84,11 @@ namespace SysControl.Tests
             using (var frm = new FrmInicarVenda())
             {
                 frm.Show();
-                T Achar<T>(string nome) where T : Control => (T)frm.Controls.Find(nome, true).Single();
                 void Adicionar(string codigo, int quantidade)
                 {
-                    Achar<TextBox>("txtCodigo").Text = codigo;
-                    Achar<NumericUpDown>("numQuantidade").Value = quantidade;
-                    Achar<Button>("btnAdicionar").PerformClick();
+                    Achar<TextBox>(frm, "txtCodigo").Text = codigo;
+                    Achar<NumericUpDown>(frm, "numQuantidade").Value = quantidade;
+                    Achar<Button>(frm, "btnAdicionar").PerformClick();
                 }
 
                 frm.SelecionarCliente(cliente);
@@ -96,14 +96,14 @@ namespace SysControl.Tests
                 Adicionar(calca.Codigo, 1);
                 Adicionar(camisa.Codigo, 3);
 
-                var grid = Achar<DataGridView>("dgvCarrinho");
+                var grid = Achar<DataGridView>(frm, "dgvCarrinho");
                 Assert.Equal(2, grid.RowCount);
                 Assert.Equal((5, "50,00"), ((int)grid.Rows[0].Cells[2].Value, (string)grid.Rows[0].Cells[5].Value));
-                Assert.Equal("Total: 100,00", Achar<Label>("lblTotal").Text);
+                Assert.Equal("Total: 100,00", Achar<Label>(frm, "lblTotal").Text);
 
-                var formas = Achar<ComboBox>("cbFormaPagamento");
+                var formas = Achar<ComboBox>(frm, "cbFormaPagamento");
                 formas.SelectedIndex = formas.Items.IndexOf(FormaDePagamento.Dinheiro.GetDescription());
-                Assert.Equal(new[] { "Sucesso!" }, Dialogs.Fechando(() => Achar<Button>("btnFinalizar").PerformClick()));
+                Assert.Equal(new[] { "Sucesso!" }, Dialogs.Fechando(() => Achar<Button>(frm, "btnFinalizar").PerformClick()));
             }
 
             var venda = _vendaService.GetAsync(_vendaService.GetComprasCliente(cliente.Id).Single().Id).Result;
