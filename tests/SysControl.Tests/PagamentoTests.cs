@@ -52,7 +52,7 @@ namespace SysControl.Tests
         }
 
         /// <summary>
-        /// The first instalment is 10 days late: 100,00 + 10,33 of Juros. The sale keeps the sum of
+        /// The first instalment is 10 days late: 100,00 + 0,33 of Juros. The sale keeps the sum of
         /// its instalments, and a payment records no more than the amount due.
         /// </summary>
         [Fact]
@@ -78,9 +78,9 @@ namespace SysControl.Tests
                 Assert.Empty(pagamentoService.GetPagamentos(parcelaId));
 
                 Assert.Empty(Pagar(parcelaId, "50,00"));
-                Esperar(() => (decimal)grid.Rows[0].Cells[2].Value == 60.33M);
+                Esperar(() => (decimal)grid.Rows[0].Cells[2].Value == 50.33M);
                 Assert.Equal(StatusDaVenda.EmDia, new ParcelaService().Get(parcelaId).Status);
-                Assert.Equal(160.33M, new VendaService().Get(venda.Id).TotalPagar);
+                Assert.Equal(150.33M, new VendaService().Get(venda.Id).TotalPagar);
 
                 Assert.Empty(Pagar(parcelaId, "100,00"));
                 Esperar(() => (string)grid.Rows[0].Cells[5].Value == "Pago");
@@ -96,9 +96,9 @@ namespace SysControl.Tests
             Assert.Equal((0M, StatusDaVenda.Pago), (vendaPaga.TotalPagar, vendaPaga.Status));
 
             var pagamentos = pagamentoService.GetPagamentos(parcelaId).OrderBy(p => p.ValorPago).ToList();
-            Assert.Equal(new[] { 50M, 70.53M }, pagamentos.Select(p => p.ValorPago));
+            Assert.Equal(new[] { 50M, 50.50M }, pagamentos.Select(p => p.ValorPago));
             Assert.All(pagamentos, p => Assert.Equal((TipoPagamento.Parcela, DateTime.Today), (p.TipoPagamento, p.DataPagamento)));
-            Assert.Equal(new[] { 50M, 70.53M, 100M }, pagamentoService.GetPagamentos(venda.Id).Select(p => p.ValorPago).OrderBy(v => v));
+            Assert.Equal(new[] { 50M, 50.50M, 100M }, pagamentoService.GetPagamentos(venda.Id).Select(p => p.ValorPago).OrderBy(v => v));
         }
 
         [Fact]

@@ -52,21 +52,21 @@ namespace SysControl.Tests
         }
 
         [Fact]
-        public void Padrao_CobraOsDiasDeAtrasoMaisUmPorCentoAoMes()
+        public void Padrao_CobraUmPorCentoAoMesPelosDiasDeAtraso()
         {
             var padrao = new Juros();
 
-            Assert.Equal(new[] { 11M, 11M }, Juros(padrao, 10));
+            Assert.Equal(new[] { 1M, 1M }, Juros(padrao, 10));
             Assert.Equal(new[] { 0M, 0M }, Juros(padrao, 0));
             Assert.Equal(new[] { 0M, 0M }, Juros(padrao, 10, 0M));
         }
 
         [Fact]
-        public void Custom_NadaEntre16E29DiasETaxaMaiorDepoisDe30()
+        public void Custom_TaxaCurtaAte29DiasETaxaMaiorDepoisDe30()
         {
             var custom = new Juros { Custom = true, Ate15dias = 2M, Maior30dias = 5M };
 
-            Assert.Equal(new[] { 0M, 0M }, Juros(custom, 20));
+            Assert.Equal(new[] { 6M, 6M }, Juros(custom, 20));
             Assert.Equal(new[] { 15M, 15M }, Juros(custom, 40));
         }
     }

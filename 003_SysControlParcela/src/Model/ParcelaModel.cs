@@ -36,9 +36,8 @@ namespace SysControl.Parcela.Model
                     // yet overdue.
                     var dias = (int)(DateTime.Today - DataVencimento.Date).TotalDays;
 
-                    // Only 1 to 15 days use the short-term rate. 16 to 29 days match neither
-                    // branch and yield 0.
-                    if (dias <= 15 && dias > 0)
+                    // 1 to 29 days use the short-term rate, 30 days or more the long-term one.
+                    if (dias < 30 && dias > 0)
                     {
                         return TotalPagar * (juros.Ate15dias / 100M);
                     }
@@ -62,7 +61,7 @@ namespace SysControl.Parcela.Model
                     // 10 days late gives 300 * 0.01 / 30 * 10 = 1.
                     decimal percent = TotalPagar * 0.01M / 30 * totalDias;
 
-                    return totalDias + percent;
+                    return percent;
                 }
             }
         }

@@ -27,7 +27,8 @@ namespace SysControl.Model
                     // later.
                     var diferencaDatas = (int)(DateTime.Today - this.DataVencimento.Date).TotalDays;
 
-                    if (diferencaDatas <= 15 && diferencaDatas > 0)
+                    // 1 to 29 days use the short-term rate, 30 days or more the long-term one.
+                    if (diferencaDatas < 30 && diferencaDatas > 0)
                     {
                         // Rates in the setting are percentages. For example, 2 with TotalPagar
                         // 100.00 gives 2.00.
@@ -50,10 +51,10 @@ namespace SysControl.Model
                     if (TotalPagar <= 0.000M || !(diferencaDatas > 0))
                         return 0.00M;
 
+                    // Daily share of a 1% monthly rate: 300 due and 10 days late gives 1.
                     var jrr = (TotalPagar * 0.01M / 30) * diferencaDatas;
-                    var jr = diferencaDatas + jrr;
 
-                    return jr;
+                    return jrr;
                 }
             }
         }

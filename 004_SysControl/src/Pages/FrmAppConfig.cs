@@ -126,7 +126,7 @@ namespace SysControl.Pages
             label1.Location = new Point(9, 52);
             label1.Name = "label1";
             label1.TabIndex = 1;
-            label1.Text = "Até 15 dias (%)";
+            label1.Text = "Até 29 dias (%)";
             // 
             // txtAte15dias
             // 
