@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using MySql.Data.MySqlClient;
 using SysControl.Pages;
 using SysControl.Service;
 using SysControl.Shared.Enums;
@@ -106,22 +107,50 @@ namespace SysControl.Tests
             Assert.Null(_enderecoService.Get(endereco.Id));
         }
 
+        private static object Sql(string sql, string codigo)
+        {
+            var conexao = new DbConnection.Connection();
+            try
+            {
+                var cmd = new MySqlCommand(sql, conexao.Conectar());
+                cmd.Parameters.AddWithValue("codigo", codigo);
+                return cmd.ExecuteScalar();
+            }
+            finally
+            {
+                conexao.Desonectar();
+            }
+        }
+
+        /// <summary>
+        /// A product sold from zero stock goes below zero and comes back to zero; a product that is
+        /// not in the sale keeps its DataSaida.
+        /// </summary>
         [Fact]
         public void Devolucao_DevolveOEstoque()
         {
-            var codigo = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
             var produtos = new Controller.ProdutoController();
-            Dialogs.Fechando(() => produtos.Incluir(new Model.ProdutoModel { Codigo = codigo, Descricao = "Calça", Detalhamento = "", Quantidade = 5, Tamanho = "40", PrecoCusto = 60M, PrecoVenda = 90M, IsAtivo = true }));
-            var produto = produtos.Get(codigo);
+            Model.ProdutoModel Produto(int quantidade)
+            {
+                var codigo = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
+                Dialogs.Fechando(() => produtos.Incluir(new Model.ProdutoModel { Codigo = codigo, Descricao = "Calça", Detalhamento = "", Quantidade = quantidade, Tamanho = "40", PrecoCusto = 60M, PrecoVenda = 90M, IsAtivo = true }));
+                return produtos.Get(codigo);
+            }
+            var calca = Produto(5);
+            var semEstoque = Produto(0);
+            var bone = Produto(1);
+            Sql("UPDATE produto SET DataSaida = '2026-12-01' WHERE Codigo = @codigo", bone.Codigo);
             var cliente = Cadastrar("Elisa " + Guid.NewGuid());
-            var venda = new VendaModel { ClienteId = cliente.Id, DataVenda = DateTime.Today, ValorVenda = 180M, TotalPagar = 180M, Status = StatusDaVenda.Pendente, FormaPagamento = FormaDePagamento.Dinheiro };
-            venda.Produtos.Add(new Model.ProdutoVendaModel { Id = produto.Id, Codigo = codigo, Descricao = "Calça", Quantidade = 2, Tamanho = "40", PrecoVenda = 90M });
+            var venda = new VendaModel { ClienteId = cliente.Id, DataVenda = DateTime.Today, ValorVenda = 360M, TotalPagar = 360M, Status = StatusDaVenda.Pendente, FormaPagamento = FormaDePagamento.Dinheiro };
+            foreach (var produto in new[] { calca, semEstoque })
+                venda.Produtos.Add(new Model.ProdutoVendaModel { Id = produto.Id, Codigo = produto.Codigo, Descricao = "Calça", Quantidade = 2, Tamanho = "40", PrecoVenda = 90M });
             Assert.NotNull(new Venda.Controllers.VendaController().Incluir(venda));
-            Assert.Equal(3, produtos.Get(codigo).Quantidade);
+            Assert.Equal((3, -2), (produtos.Get(calca.Codigo).Quantidade, produtos.Get(semEstoque.Codigo).Quantidade));
 
             Assert.Equal(venda.Id, _vendaService.ExluirParaDevolucao(venda.Id));
 
-            Assert.Equal(5, produtos.Get(codigo).Quantidade);
+            Assert.Equal((5, 0), (produtos.Get(calca.Codigo).Quantidade, produtos.Get(semEstoque.Codigo).Quantidade));
+            Assert.Equal(new DateTime(2026, 12, 1), Sql("SELECT DataSaida FROM produto WHERE Codigo = @codigo", bone.Codigo));
             Assert.Empty(_vendaService.GetComprasCliente(cliente.Id));
         }
 

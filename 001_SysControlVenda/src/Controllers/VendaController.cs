@@ -44,17 +44,13 @@ namespace SysControl.Venda.Controllers
                     // The cast fails if the product row is missing or its column is not an int,
                     // which sends the whole sale to the catch and rollback.
                     int qtd = (int)cmd.ExecuteScalar();
-                    // Stock is lowered only when it was above zero; a product at zero keeps its
-                    // count but the item row is still inserted below.
-                    if (qtd > 0)
-                    {
-                        // The new count is computed in memory from the value just read, so stock
-                        // can go negative when the sold quantity exceeds it, e.g. 3 in stock and 5
-                        // sold stores -2.
-                        cmd.Parameters.AddWithValue("prodQtd", qtd - produtoVenda.Quantidade);
-                        cmd.CommandText = "UPDATE produto SET quantidade = @prodQtd WHERE id = @prodId";
-                        cmd.ExecuteNonQuery();
-                    }
+                    // Stock is always lowered by the sold quantity, which is what the return gives
+                    // back. The new count is computed in memory from the value just read, so stock
+                    // can go negative when the sold quantity exceeds it, e.g. 3 in stock and 5
+                    // sold stores -2, and 0 in stock and 2 sold stores -2.
+                    cmd.Parameters.AddWithValue("prodQtd", qtd - produtoVenda.Quantidade);
+                    cmd.CommandText = "UPDATE produto SET quantidade = @prodQtd WHERE id = @prodId";
+                    cmd.ExecuteNonQuery();
                     // Clearing here drops prodId and prodQtd as well as the sale parameters before
                     // the item insert reuses names such as VendaId.
                     cmd.Parameters.Clear();
@@ -174,10 +170,11 @@ namespace SysControl.Venda.Controllers
                 cmd.ExecuteNonQuery();
 
                 cmd.Parameters.Clear();
-                // This must run before the produtovenda rows are deleted, since the quantities to
-                // give back come from them.
+                // This must run before the produtovenda rows are deleted, since the products and
+                // the quantities to give back come from them; other products are left alone.
                 cmd.CommandText = "UPDATE produto p SET p.Quantidade = (p.Quantidade + IFNULL((SELECT pv.Quantidade FROM produtovenda pv WHERE pv.VendaId = @vId AND pv.Id = p.Id), 0))," +
-                                                         "p.DataSaida = null";
+                                                         "p.DataSaida = null" +
+                                  " WHERE p.Id IN (SELECT pv.Id FROM produtovenda pv WHERE pv.VendaId = @vId)";
                 cmd.Parameters.AddWithValue("vId", vendaId);
                 cmd.ExecuteNonQuery();
 
