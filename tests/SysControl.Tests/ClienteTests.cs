@@ -155,6 +155,48 @@ namespace SysControl.Tests
         }
 
         /// <summary>
+        /// Connections open on the server to this database, once the pool has closed its idle ones.
+        /// </summary>
+        private static long Abertas()
+        {
+            MySqlConnection.ClearAllPools();
+            Thread.Sleep(300);
+            return Convert.ToInt64(Sql("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = @codigo", "syscontroldb"));
+        }
+
+        /// <summary>
+        /// Every list closes its reader and connection when the caller stops at the first row.
+        /// </summary>
+        [Fact]
+        public void Listas_LidasAteAPrimeiraLinha_FechamAConexao()
+        {
+            var cliente = Cadastrar("Gil " + Guid.NewGuid());
+            var produtos = new Controller.ProdutoController();
+            var codigo = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            Dialogs.Fechando(() => produtos.Incluir(new Model.ProdutoModel { Codigo = codigo, Descricao = "Meia", Detalhamento = "", Quantidade = 5, Tamanho = "", PrecoCusto = 1M, PrecoVenda = 2M, IsAtivo = true }));
+            var produto = produtos.Get(codigo);
+            var parcela = new ParcelaModel { ValorParcela = 2M, TotalPagar = 1M, DataVencimento = DateTime.Today, Status = StatusDaVenda.EmDia };
+            var venda = new VendaModel { ClienteId = cliente.Id, DataVenda = DateTime.Today, ValorVenda = 2M, TotalPagar = 1M, Status = StatusDaVenda.EmDia, FormaPagamento = FormaDePagamento.Carne, Parcelas = { parcela } };
+            venda.Produtos.Add(new Model.ProdutoVendaModel { Id = produto.Id, Codigo = codigo, Descricao = "Meia", Quantidade = 1, Tamanho = "", PrecoVenda = 2M });
+            new Venda.Controllers.VendaController().Incluir(venda);
+            var pagamentos = new Controller.PagamentoController();
+            pagamentos.Incluir(new Model.PagamentoModel { OrigemId = parcela.Id, DataPagamento = DateTime.Today, ValorPago = 1M, TipoPagamento = TipoPagamento.Parcela });
+
+            var antes = Abertas();
+            new Venda.Controllers.VendaController().GetComprasCliente(cliente.Id).First();
+            new Venda.Controllers.VendaController().GetDevedores(DateTime.Today, DateTime.Today).First();
+            new Parcela.Controllers.ParcelaController().GetByVendaId(venda.Id).First();
+            new Controller.ParcelaController().GetByVendaId(venda.Id).First();
+            produtos.AutoCompleteDescricao().First();
+            produtos.Get(new[] { produto.Id }).First();
+            new Controller.ProdutoVendaController().GetByVendaId(venda.Id).First();
+            pagamentos.GetPagamentos(venda.Id).First();
+            pagamentos.HistoricoSaldo(DateTime.Today, DateTime.Today).First();
+
+            Assert.InRange(Abertas(), 0, antes);
+        }
+
+        /// <summary>
         /// The purchases grid, refilled from another thread as a payment screen may do.
         /// </summary>
         [Fact]

@@ -282,28 +282,33 @@ namespace SysControl.Venda.Controllers
                 throw new Exception(ex.HandleMessage());
             }
 
-            // When enumeration stops early, the reader is never closed and Desonectar is never
-            // called here.
+            // The finally also runs when the caller stops early or a read throws, so the reader
+            // and connection are always closed.
             if (reader != null)
             {
-                while (reader.Read())
+                try
                 {
-                    var venda = new VendaModel
+                    while (reader.Read())
                     {
-                        Id = reader.GetGuid("Id"),
-                        ClienteId = reader.GetGuid("ClienteId"),
-                        DataVenda = reader.GetDateTime("DataVenda"),
-                        ValorVenda = reader.GetDecimal("ValorVenda"),
-                        TotalPagar = reader.GetDecimal("TotalPagar"),
-                        Status = (StatusDaVenda)reader.GetInt32("Status"),
-                        FormaPagamento = (FormaDePagamento)reader.GetInt32("FormaPagamento")
-                    };
+                        var venda = new VendaModel
+                        {
+                            Id = reader.GetGuid("Id"),
+                            ClienteId = reader.GetGuid("ClienteId"),
+                            DataVenda = reader.GetDateTime("DataVenda"),
+                            ValorVenda = reader.GetDecimal("ValorVenda"),
+                            TotalPagar = reader.GetDecimal("TotalPagar"),
+                            Status = (StatusDaVenda)reader.GetInt32("Status"),
+                            FormaPagamento = (FormaDePagamento)reader.GetInt32("FormaPagamento")
+                        };
 
-                    yield return venda;
+                        yield return venda;
+                    }
                 }
-
-                reader.Close();
-                _connection.Desonectar();
+                finally
+                {
+                    reader.Close();
+                    _connection.Desonectar();
+                }
             }
         }
         public IEnumerable<ClienteModel> GetDevedores(DateTime dataInicial, DateTime dataFinal)
@@ -332,27 +337,32 @@ namespace SysControl.Venda.Controllers
 
             if (reader != null)
             {
-                // Read errors inside the loop are not wrapped by HandleMessage and leave the
-                // reader and connection open.
-                while (reader.Read())
+                // Read errors inside the loop are not wrapped by HandleMessage; the finally closes
+                // the reader and connection on them and when the caller stops early.
+                try
                 {
-                    var cli = new ClienteModel
+                    while (reader.Read())
                     {
-                        Id = reader.GetGuid("Id"),
-                        Nome = reader.GetString("Nome"),
-                        Apelido = reader.GetString("Apelido"),
-                        Cpf = reader.GetString("Cpf"),
-                        Celular = reader.GetString("Celular"),
-                        Telefone = reader.GetString("Telefone"),
-                        Observacao = reader.GetString("Observacao"),
-                        IsAtivo = reader.GetBoolean("IsAtivo")
-                    };
+                        var cli = new ClienteModel
+                        {
+                            Id = reader.GetGuid("Id"),
+                            Nome = reader.GetString("Nome"),
+                            Apelido = reader.GetString("Apelido"),
+                            Cpf = reader.GetString("Cpf"),
+                            Celular = reader.GetString("Celular"),
+                            Telefone = reader.GetString("Telefone"),
+                            Observacao = reader.GetString("Observacao"),
+                            IsAtivo = reader.GetBoolean("IsAtivo")
+                        };
 
-                    yield return cli;
+                        yield return cli;
+                    }
                 }
-
-                reader.Close();
-                _connection.Desonectar();
+                finally
+                {
+                    reader.Close();
+                    _connection.Desonectar();
+                }
             }
         }
     }

@@ -18,7 +18,7 @@ namespace SysControl.Parcela.Controllers
 
         /// <summary>
         /// Returns null when no row has this Id. The reader is consumed outside the try, so read
-        /// errors propagate unwrapped.
+        /// errors propagate unwrapped. A failed query closes the connection before it is rethrown.
         /// </summary>
         public ParcelaModel Get(Guid parcelaId)
         {
@@ -44,6 +44,7 @@ namespace SysControl.Parcela.Controllers
             }
             catch (Exception ex)
             {
+                _connection.Desonectar();
                 throw new Exception(ex.HandleMessage());
             }
 
@@ -104,24 +105,29 @@ namespace SysControl.Parcela.Controllers
             }
 
             // Each model is yielded while the reader is still open on the shared connection.
-            while (reader.Read())
+            try
             {
-                yield return new ParcelaModel
+                while (reader.Read())
                 {
-                    Id = reader.GetGuid("Id"),
-                    VendaId = reader.GetGuid("VendaId"),
-                    ValorParcela = reader.GetDecimal("ValorParcela"),
-                    TotalPagar = reader.GetDecimal("TotalPagar"),
-                    DataVencimento = reader.GetDateTime("DataVencimento"),
-                    Status = (StatusDaVenda)reader.GetInt32("Status")
-                };
+                    yield return new ParcelaModel
+                    {
+                        Id = reader.GetGuid("Id"),
+                        VendaId = reader.GetGuid("VendaId"),
+                        ValorParcela = reader.GetDecimal("ValorParcela"),
+                        TotalPagar = reader.GetDecimal("TotalPagar"),
+                        DataVencimento = reader.GetDateTime("DataVencimento"),
+                        Status = (StatusDaVenda)reader.GetInt32("Status")
+                    };
+                }
             }
+            finally
+            {
+                // Also reached when a caller stops early or throws, so the reader and connection
+                // are closed then too.
+                reader.Close();
 
-            // Reached only when enumeration runs to the end. A caller that stops early or throws
-            // leaves the reader and connection open.
-            reader.Close();
-
-            _connection.Desonectar();
+                _connection.Desonectar();
+            }
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace SysControl.Controller
 
         /// <summary>
         /// This is an iterator, so nothing runs until it is enumerated. The reader and connection
-        /// are closed only once the loop runs to the end.
+        /// are closed when the loop ends, when the caller stops early or when a read throws.
         /// </summary>
         public IEnumerable<PagamentoModel> GetPagamentos(Guid origemId)
         {
@@ -74,20 +74,25 @@ namespace SysControl.Controller
             }
 
             // If the query failed, the reader stays null and the sequence is empty.
-            while (reader != null && reader.Read())
+            try
             {
-                yield return new PagamentoModel()
+                while (reader != null && reader.Read())
                 {
-                    Id = reader.GetGuid("Id"),
-                    OrigemId = reader.GetGuid("OrigemId"),
-                    ValorPago = reader.GetDecimal("ValorPago"),
-                    DataPagamento = reader.GetDateTime("DataPagamento"),
-                    TipoPagamento = (TipoPagamento)reader.GetInt32("TipoPagamento")
-                };
+                    yield return new PagamentoModel()
+                    {
+                        Id = reader.GetGuid("Id"),
+                        OrigemId = reader.GetGuid("OrigemId"),
+                        ValorPago = reader.GetDecimal("ValorPago"),
+                        DataPagamento = reader.GetDateTime("DataPagamento"),
+                        TipoPagamento = (TipoPagamento)reader.GetInt32("TipoPagamento")
+                    };
+                }
             }
-
-            reader?.Close();
-            _connection.Desonectar();
+            finally
+            {
+                reader?.Close();
+                _connection.Desonectar();
+            }
         }
 
         /// <summary>
@@ -117,20 +122,25 @@ namespace SysControl.Controller
                 MessageBox.Show($"Não foi possível obter pagamentos\n\nException: {ex.Message}\n\nInnerException: {ex.InnerException}", "Erro!", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            while (reader != null && reader.Read())
+            try
             {
-                yield return new PagamentoModel()
+                while (reader != null && reader.Read())
                 {
-                    Id = reader.GetGuid("Id"),
-                    OrigemId = reader.GetGuid("OrigemId"),
-                    ValorPago = reader.GetDecimal("ValorPago"),
-                    DataPagamento = reader.GetDateTime("DataPagamento"),
-                    TipoPagamento = (TipoPagamento)reader.GetInt32("TipoPagamento")
-                };
+                    yield return new PagamentoModel()
+                    {
+                        Id = reader.GetGuid("Id"),
+                        OrigemId = reader.GetGuid("OrigemId"),
+                        ValorPago = reader.GetDecimal("ValorPago"),
+                        DataPagamento = reader.GetDateTime("DataPagamento"),
+                        TipoPagamento = (TipoPagamento)reader.GetInt32("TipoPagamento")
+                    };
+                }
             }
-
-            reader?.Close();
-            _connection.Desonectar();
+            finally
+            {
+                reader?.Close();
+                _connection.Desonectar();
+            }
         }
     }
 }

@@ -37,21 +37,26 @@ namespace SysControl.Controller
                 MessageBox.Show($"Não foi possível obter as parcelas desta venda\n\nException: {ex.Message}\n\nInnerException: {ex.InnerException}", "Erro!", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            while (reader != null && reader.Read())
+            try
             {
-                yield return new ParcelaModel()
+                while (reader != null && reader.Read())
                 {
-                    Id = reader.GetGuid("Id"),
-                    VendaId = reader.GetGuid("VendaId"),
-                    ValorParcela = reader.GetDecimal("ValorParcela"),
-                    TotalPagar = reader.GetDecimal("TotalPagar"),
-                    DataVencimento = reader.GetDateTime("DataVencimento"),
-                    Status = (Shared.Enums.StatusDaVenda)reader.GetInt32("Status"),
-                };
+                    yield return new ParcelaModel()
+                    {
+                        Id = reader.GetGuid("Id"),
+                        VendaId = reader.GetGuid("VendaId"),
+                        ValorParcela = reader.GetDecimal("ValorParcela"),
+                        TotalPagar = reader.GetDecimal("TotalPagar"),
+                        DataVencimento = reader.GetDateTime("DataVencimento"),
+                        Status = (Shared.Enums.StatusDaVenda)reader.GetInt32("Status"),
+                    };
+                }
             }
-
-            reader?.Close();
-            _connection.Desonectar();
+            finally
+            {
+                reader?.Close();
+                _connection.Desonectar();
+            }
         }
         
         /// <summary>

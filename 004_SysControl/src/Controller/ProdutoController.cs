@@ -163,8 +163,7 @@ namespace SysControl.Controller
 
         /// <summary>
         /// This is a lazy iterator. Nothing is queried until the caller enumerates it, and the
-        /// connection stays open until enumeration finishes. Stopping early skips the close at the
-        /// end.
+        /// connection stays open until enumeration finishes or the caller stops early.
         /// </summary>
         public IEnumerable<ProdutoModel> AutoCompleteDescricao()
         {
@@ -187,29 +186,35 @@ namespace SysControl.Controller
                                 $"InnerException: {e.InnerException}",
                         "Erro!", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
-            if (reader != null)
-                while (reader.Read())
-                {
+            try
+            {
+                if (reader != null)
+                    while (reader.Read())
+                    {
 
-                    var produto = new ProdutoModel()
-                    {
-                        Id = reader.GetGuid("Id"),
-                        Codigo = reader.GetString("Codigo"),
-                        Descricao = reader.GetString("Descricao"),
-                        Detalhamento = reader.GetString("Detalhamento"),
-                        Quantidade = reader.GetInt32("Quantidade"),
-                        Tamanho = reader.GetString("Tamanho"),
-                        PrecoCusto = reader.GetDecimal("PrecoCusto"),
-                        PrecoVenda = reader.GetDecimal("PrecoVenda"),
-                        IsAtivo = reader.GetBoolean("IsAtivo")
-                    };
-                    {
-                        yield return produto;
+                        var produto = new ProdutoModel()
+                        {
+                            Id = reader.GetGuid("Id"),
+                            Codigo = reader.GetString("Codigo"),
+                            Descricao = reader.GetString("Descricao"),
+                            Detalhamento = reader.GetString("Detalhamento"),
+                            Quantidade = reader.GetInt32("Quantidade"),
+                            Tamanho = reader.GetString("Tamanho"),
+                            PrecoCusto = reader.GetDecimal("PrecoCusto"),
+                            PrecoVenda = reader.GetDecimal("PrecoVenda"),
+                            IsAtivo = reader.GetBoolean("IsAtivo")
+                        };
+                        {
+                            yield return produto;
+                        }
                     }
-                }
-            // Reached only when the caller reads every row.
-            reader?.Close();
-            _connection.Desonectar();
+            }
+            finally
+            {
+                // Reached when the caller reads every row, stops early or a read throws.
+                reader?.Close();
+                _connection.Desonectar();
+            }
         }
 
         /// <summary>
@@ -373,28 +378,34 @@ namespace SysControl.Controller
                     "Erro!", MessageBoxButtons.OK, MessageBoxIcon.Stop);
             }
             // A null reader, left by a failed query, ends the loop at once without throwing.
-            while (reader?.Read() == true)
+            try
             {
-                var produto = new ProdutoModel()
+                while (reader?.Read() == true)
                 {
-                    Id = reader.GetGuid("Id"),
-                    Codigo = reader.GetString("Codigo"),
-                    Descricao = reader.GetString("Descricao"),
-                    Detalhamento = reader.GetString("Detalhamento"),
-                    Quantidade = reader.GetInt32("Quantidade"),
-                    Tamanho = reader.GetString("Tamanho"),
-                    PrecoCusto = reader.GetDecimal("PrecoCusto"),
-                    PrecoVenda = reader.GetDecimal("PrecoVenda"),
-                    IsAtivo = reader.GetBoolean("IsAtivo")
-                };
+                    var produto = new ProdutoModel()
+                    {
+                        Id = reader.GetGuid("Id"),
+                        Codigo = reader.GetString("Codigo"),
+                        Descricao = reader.GetString("Descricao"),
+                        Detalhamento = reader.GetString("Detalhamento"),
+                        Quantidade = reader.GetInt32("Quantidade"),
+                        Tamanho = reader.GetString("Tamanho"),
+                        PrecoCusto = reader.GetDecimal("PrecoCusto"),
+                        PrecoVenda = reader.GetDecimal("PrecoVenda"),
+                        IsAtivo = reader.GetBoolean("IsAtivo")
+                    };
 
-                yield return produto;
+                    yield return produto;
 
+                }
             }
-            // The connection is closed only after full enumeration, just as in
-            // AutoCompleteDescricao.
-            reader?.Close();
-            _connection.Desonectar();
+            finally
+            {
+                // The connection is closed after full enumeration or an early stop, just as in
+                // AutoCompleteDescricao.
+                reader?.Close();
+                _connection.Desonectar();
+            }
         }
 
 

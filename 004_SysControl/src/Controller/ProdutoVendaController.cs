@@ -39,22 +39,27 @@ namespace SysControl.Controller
                 MessageBox.Show($"Não foi possível obter produtos desta venda\n\nException: {ex.Message}\n\nInnerException: {ex.InnerException}", "Erro!", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
-            while (reader != null && reader.Read())
+            try
             {
-                yield return new ProdutoVendaModel()
+                while (reader != null && reader.Read())
                 {
-                    Id = reader.GetGuid("Id"),
-                    VendaId = reader.GetGuid("VendaId"),
-                    Codigo = reader.GetString("Codigo"),
-                    Descricao = reader.GetString("Descricao"),
-                    Quantidade = reader.GetInt32("Quantidade"),
-                    Tamanho = reader.GetString("Tamanho"),
-                    PrecoVenda = reader.GetDecimal("PrecoVenda")
-                };
+                    yield return new ProdutoVendaModel()
+                    {
+                        Id = reader.GetGuid("Id"),
+                        VendaId = reader.GetGuid("VendaId"),
+                        Codigo = reader.GetString("Codigo"),
+                        Descricao = reader.GetString("Descricao"),
+                        Quantidade = reader.GetInt32("Quantidade"),
+                        Tamanho = reader.GetString("Tamanho"),
+                        PrecoVenda = reader.GetDecimal("PrecoVenda")
+                    };
+                }
             }
-
-            reader?.Close();
-            _connection.Desonectar();
+            finally
+            {
+                reader?.Close();
+                _connection.Desonectar();
+            }
         }
     }
 }
