@@ -35,7 +35,8 @@ namespace SysControl.Tests
             var paga = Parcela(0M, -5, StatusDaVenda.Pendente);
             var aVencer = Parcela(50M, 10, StatusDaVenda.Pendente);
             var vencida = Parcela(30M, -1, StatusDaVenda.EmDia);
-            var comVencida = Venda(0M, StatusDaVenda.EmDia, paga, aVencer, vencida);
+            var quitadaEmDia = Parcela(0M, 5, StatusDaVenda.EmDia);
+            var comVencida = Venda(0M, StatusDaVenda.EmDia, paga, aVencer, vencida, quitadaEmDia);
             var emDia = Venda(0M, StatusDaVenda.Pendente, Parcela(50M, 0, StatusDaVenda.EmDia));
             var carneQuitado = Venda(50M, StatusDaVenda.EmDia, Parcela(0M, -40, StatusDaVenda.Pago));
             var vistaPaga = Venda(0M, StatusDaVenda.Pago);
@@ -48,6 +49,7 @@ namespace SysControl.Tests
             Assert.Equal(StatusDaVenda.Pago, parcelas.Get(paga.Id).Status);
             Assert.Equal(StatusDaVenda.EmDia, parcelas.Get(aVencer.Id).Status);
             Assert.Equal(StatusDaVenda.Pendente, parcelas.Get(vencida.Id).Status);
+            Assert.Equal(StatusDaVenda.Pago, parcelas.Get(quitadaEmDia.Id).Status);
 
             var vendas = new VendaController();
             Assert.Equal(80M, vendas.Get(comVencida.Id).TotalPagar);

@@ -31,7 +31,7 @@ namespace SysControl.Controller
                 // the due date is today or later, 3 where money is owed and the due date has
                 // passed.
                 cmd.CommandText = @"UPDATE parcela SET Status = 1 
-                                            WHERE Status NOT IN (1, 2)
+                                            WHERE Status <> 1
                                               AND TotalPagar <= 0.000";
                 cmd.ExecuteNonQuery();
                 LoadingControl.LoadingPorcent = 15;
