@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 // Tests run one at a time: saving a setting rewrites the config file that every controller reads
@@ -41,6 +42,15 @@ namespace SysControl.Tests
         public static T Achar<T>(Form form, string nome) where T : Control
         {
             return (T)form.Controls.Find(nome, true).Single();
+        }
+
+        /// <summary>
+        /// Raises the control's KeyUp, as a key typed into it does.
+        /// </summary>
+        public static void SoltarTecla(Control controle)
+        {
+            typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(controle, new object[] { new KeyEventArgs(Keys.D0) });
         }
     }
 }

@@ -1,8 +1,11 @@
 using System;
+using System.Windows.Forms;
 using SysControl.Model;
+using SysControl.Pages;
 using SysControl.Service;
 using SysControl.Utils;
 using Xunit;
+using static SysControl.Tests.Dialogs;
 
 namespace SysControl.Tests
 {
@@ -32,6 +35,25 @@ namespace SysControl.Tests
 
             Assert.Equal(new[] { "Código duplicado" }, titulos);
             Assert.Equal("Camisa", new Controller.ProdutoController().Get(codigo).Descricao);
+        }
+
+        /// <summary>
+        /// A price box left empty, as a cut or paste with the mouse leaves it, gets the screen's
+        /// message when the sale price is typed and when Salvar is pressed.
+        /// </summary>
+        [Fact]
+        public void Cadastro_CustoVazio_AvisaSemErro()
+        {
+            using (var frm = new FrmProdutoCadastro())
+            {
+                frm.Show();
+                var venda = Achar<TextBox>(frm, "txtPrecoDeVenda");
+                Achar<TextBox>(frm, "txtPrecoDeCusto").Text = "";
+                venda.Text = "65,00";
+
+                Assert.Equal(new[] { "Preço de custo inválido" }, Dialogs.Fechando(() => SoltarTecla(venda)));
+                Assert.Equal(new[] { "Produto sem valor" }, Dialogs.Fechando(() => Achar<Button>(frm, "btnSalvar").PerformClick()));
+            }
         }
     }
 }

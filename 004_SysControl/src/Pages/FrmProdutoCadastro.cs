@@ -60,7 +60,8 @@ namespace SysControl.Pages
             Masks.Dinheiro(txtPrecoDeVenda);
 
             //Calculo
-            decimal _precoCusto = Convert.ToDecimal(txtPrecoDeCusto.Text);
+            // A cost that does not parse counts as zero and gets the message below.
+            decimal.TryParse(txtPrecoDeCusto.Text, out decimal _precoCusto);
             decimal _precoVenda = 0.000m;
             try
             {
@@ -96,7 +97,9 @@ namespace SysControl.Pages
 
         private void btnSalvar_Click(object sender, EventArgs e)
         {
-            if (Convert.ToDecimal(txtPrecoDeVenda.Text) > 0.000m && Convert.ToDecimal(txtPrecoDeCusto.Text) > 0.000m)
+            // Empty or unparsable values count as zero and get the message below.
+            if (decimal.TryParse(txtPrecoDeVenda.Text, out var precoVenda) && precoVenda > 0.000m
+                && decimal.TryParse(txtPrecoDeCusto.Text, out var precoCusto) && precoCusto > 0.000m)
             {
                 if (string.IsNullOrEmpty(txtDescricao.Text))
                 {
