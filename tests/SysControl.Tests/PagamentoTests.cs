@@ -134,24 +134,39 @@ namespace SysControl.Tests
             Assert.Equal(new DateTime(2031, 2, 28), parcelaService.Get(venda.Parcelas[1].Id).DataVencimento);
         }
 
+        /// <summary>
+        /// A sale without instalments, 200,00 with 50,00 already paid: the discount applies to the
+        /// 150,00 still owed, even with the received box emptied with the mouse, and the payment
+        /// records the total, the rest being change.
+        /// </summary>
         [Fact]
-        public void PagarVendaSemParcelas_ComoOsDetalhesDaVenda()
+        public void PagarVendaSemParcelas_DescontoSobreOQueFaltaETrocoForaDoPagamento()
         {
             var vendaService = new VendaService();
             var venda = vendaService.Get(NovaVenda(200M).Id);
-
-            venda.TotalPagar = 0M;
-            venda.Status = StatusDaVenda.Pago;
+            venda.TotalPagar = 150M;
             vendaService.Editar(venda);
-            new PagamentoService().Incluir(new PagamentoModel
+
+            using (var frm = new FrmClienteVendaDetalhes(venda.Id, new FrmClienteDetalhes(venda.ClienteId)))
             {
-                OrigemId = venda.Id, DataPagamento = DateTime.Today, ValorPago = 180M, TipoPagamento = TipoPagamento.Venda
-            });
+                frm.Show();
+                var total = Achar<TextBox>(frm, "txtTotal");
+                Esperar(() => total.Text == "150,00");
+                var recebido = Achar<TextBox>(frm, "txtValorRecebido");
+                recebido.Text = "";
+                Achar<NumericUpDown>(frm, "txtDesconto").Value = 10;
+                Assert.Equal(("135,00", "0,00"), (total.Text, recebido.Text));
+
+                recebido.Text = "200,00";
+                SoltarTecla(recebido);
+                Assert.Equal(("65,00", "0,00"), (Achar<TextBox>(frm, "txtTroco").Text, Achar<TextBox>(frm, "txtValorFinal").Text));
+                Achar<Button>(frm, "btnEfetuarPagamentoVenda").PerformClick();
+            }
 
             var paga = vendaService.Get(venda.Id);
             Assert.Equal((0M, StatusDaVenda.Pago), (paga.TotalPagar, paga.Status));
             var pagamento = Assert.Single(new PagamentoService().GetPagamentos(venda.Id));
-            Assert.Equal((180M, TipoPagamento.Venda), (pagamento.ValorPago, pagamento.TipoPagamento));
+            Assert.Equal((135M, TipoPagamento.Venda), (pagamento.ValorPago, pagamento.TipoPagamento));
         }
     }
 }

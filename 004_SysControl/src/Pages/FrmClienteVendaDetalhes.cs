@@ -149,16 +149,17 @@ namespace SysControl.Pages
         private void CalculaDesconto()
         {
             // Received amount is reset to zero whenever the discount changes, so change computed
-            // against the old total cannot survive. Throws if the box holds text that is not a
-            // number.
-            if (Convert.ToDecimal(txtValorRecebido.Text) > 0) txtValorRecebido.Text = "0,00";
+            // against the old total cannot survive. Text that is not a number, such as a box
+            // emptied with the mouse, is reset too.
+            if (!decimal.TryParse(txtValorRecebido.Text, out var recebido) || recebido > 0) txtValorRecebido.Text = "0,00";
             decimal desconto = txtDesconto.Value / 100;
-            decimal valor = _venda.ValorVenda;
+            decimal valor = _venda.TotalPagar;
             // Runs before the new total is written, so change is computed against the previous
             // txtTotal; with received just reset to zero it shows 0,00 either way.
             CalculaTroco();
-            // Discount applies to ValorVenda, not TotalPagar; e.g. ValorVenda 200,00 with 10%
-            // gives 200 - 20 = 180,00, written to both Total and Valor Final.
+            // Discount applies to what is still owed (TotalPagar), so earlier payments stay
+            // counted; e.g. 200,00 owed with 10% gives 200 - 20 = 180,00, and 150,00 owed after
+            // a payment of 50,00 gives 135,00, written to both Total and Valor Final.
             txtTotal.Text = txtValorFinal.Text = (valor - (valor * desconto)).ToString("N2");
         }
 
