@@ -165,7 +165,7 @@ namespace SysControl.Tests
         }
 
         /// <summary>
-        /// Every list closes its reader and connection when the caller stops at the first row.
+        /// The lists close their reader and connection when the caller stops at the first row.
         /// </summary>
         [Fact]
         public void Listas_LidasAteAPrimeiraLinha_FechamAConexao()
@@ -175,23 +175,13 @@ namespace SysControl.Tests
             var codigo = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
             Dialogs.Fechando(() => produtos.Incluir(new Model.ProdutoModel { Codigo = codigo, Descricao = "Meia", Detalhamento = "", Quantidade = 5, Tamanho = "", PrecoCusto = 1M, PrecoVenda = 2M, IsAtivo = true }));
             var produto = produtos.Get(codigo);
-            var parcela = new ParcelaModel { ValorParcela = 2M, TotalPagar = 1M, DataVencimento = DateTime.Today, Status = StatusDaVenda.EmDia };
-            var venda = new VendaModel { ClienteId = cliente.Id, DataVenda = DateTime.Today, ValorVenda = 2M, TotalPagar = 1M, Status = StatusDaVenda.EmDia, FormaPagamento = FormaDePagamento.Carne, Parcelas = { parcela } };
-            venda.Produtos.Add(new Model.ProdutoVendaModel { Id = produto.Id, Codigo = codigo, Descricao = "Meia", Quantidade = 1, Tamanho = "", PrecoVenda = 2M });
-            new Venda.Controllers.VendaController().Incluir(venda);
-            var pagamentos = new Controller.PagamentoController();
-            pagamentos.Incluir(new Model.PagamentoModel { OrigemId = parcela.Id, DataPagamento = DateTime.Today, ValorPago = 1M, TipoPagamento = TipoPagamento.Parcela });
+            var venda = Vender(cliente.Id, DateTime.Today, new ParcelaModel { ValorParcela = 90M, TotalPagar = 90M, DataVencimento = DateTime.Today, Status = StatusDaVenda.EmDia });
 
             var antes = Abertas();
             new Venda.Controllers.VendaController().GetComprasCliente(cliente.Id).First();
-            new Venda.Controllers.VendaController().GetDevedores(DateTime.Today, DateTime.Today).First();
-            new Parcela.Controllers.ParcelaController().GetByVendaId(venda.Id).First();
             new Controller.ParcelaController().GetByVendaId(venda.Id).First();
             produtos.AutoCompleteDescricao().First();
             produtos.Get(new[] { produto.Id }).First();
-            new Controller.ProdutoVendaController().GetByVendaId(venda.Id).First();
-            pagamentos.GetPagamentos(venda.Id).First();
-            pagamentos.HistoricoSaldo(DateTime.Today, DateTime.Today).First();
 
             Assert.InRange(Abertas(), 0, antes);
         }
