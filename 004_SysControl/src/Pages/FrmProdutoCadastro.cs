@@ -115,8 +115,8 @@ namespace SysControl.Pages
                         Detalhamento = txtDetalhamento.Text,
                         Quantidade = Convert.ToInt32(txtQuantidade.Value),
                         Tamanho = txtTamanho.Text,
-                        PrecoCusto = Convert.ToDecimal(txtPrecoDeCusto.Text),
-                        PrecoVenda = Convert.ToDecimal(txtPrecoDeVenda.Text),
+                        PrecoCusto = precoCusto,
+                        PrecoVenda = precoVenda,
                         IsAtivo = true
                     };
 
