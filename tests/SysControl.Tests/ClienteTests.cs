@@ -107,19 +107,27 @@ namespace SysControl.Tests
             Assert.Null(_enderecoService.Get(endereco.Id));
         }
 
-        private static object Sql(string sql, string codigo)
+        private static object Sql(string sql, string valor)
         {
             var conexao = new DbConnection.Connection();
             try
             {
                 var cmd = new MySqlCommand(sql, conexao.Conectar());
-                cmd.Parameters.AddWithValue("codigo", codigo);
+                cmd.Parameters.AddWithValue("valor", valor);
                 return cmd.ExecuteScalar();
             }
             finally
             {
                 conexao.Desonectar();
             }
+        }
+
+        private static Model.ProdutoModel Produto(int quantidade)
+        {
+            var produtos = new Controller.ProdutoController();
+            var codigo = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
+            Dialogs.Fechando(() => produtos.Incluir(new Model.ProdutoModel { Codigo = codigo, Descricao = "Calça", Detalhamento = "", Quantidade = quantidade, Tamanho = "40", PrecoCusto = 60M, PrecoVenda = 90M, IsAtivo = true }));
+            return produtos.Get(codigo);
         }
 
         /// <summary>
@@ -130,16 +138,10 @@ namespace SysControl.Tests
         public void Devolucao_DevolveOEstoque()
         {
             var produtos = new Controller.ProdutoController();
-            Model.ProdutoModel Produto(int quantidade)
-            {
-                var codigo = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
-                Dialogs.Fechando(() => produtos.Incluir(new Model.ProdutoModel { Codigo = codigo, Descricao = "Calça", Detalhamento = "", Quantidade = quantidade, Tamanho = "40", PrecoCusto = 60M, PrecoVenda = 90M, IsAtivo = true }));
-                return produtos.Get(codigo);
-            }
             var calca = Produto(5);
             var semEstoque = Produto(0);
             var bone = Produto(1);
-            Sql("UPDATE produto SET DataSaida = '2026-12-01' WHERE Codigo = @codigo", bone.Codigo);
+            Sql("UPDATE produto SET DataSaida = '2026-12-01' WHERE Codigo = @valor", bone.Codigo);
             var cliente = Cadastrar("Elisa " + Guid.NewGuid());
             var venda = new VendaModel { ClienteId = cliente.Id, DataVenda = DateTime.Today, ValorVenda = 360M, TotalPagar = 360M, Status = StatusDaVenda.Pendente, FormaPagamento = FormaDePagamento.Dinheiro };
             foreach (var produto in new[] { calca, semEstoque })
@@ -150,7 +152,7 @@ namespace SysControl.Tests
             Assert.Equal(venda.Id, _vendaService.ExluirParaDevolucao(venda.Id));
 
             Assert.Equal((5, 0), (produtos.Get(calca.Codigo).Quantidade, produtos.Get(semEstoque.Codigo).Quantidade));
-            Assert.Equal(new DateTime(2026, 12, 1), Sql("SELECT DataSaida FROM produto WHERE Codigo = @codigo", bone.Codigo));
+            Assert.Equal(new DateTime(2026, 12, 1), Sql("SELECT DataSaida FROM produto WHERE Codigo = @valor", bone.Codigo));
             Assert.Empty(_vendaService.GetComprasCliente(cliente.Id));
         }
 
@@ -161,7 +163,7 @@ namespace SysControl.Tests
         {
             MySqlConnection.ClearAllPools();
             Thread.Sleep(300);
-            return Convert.ToInt64(Sql("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = @codigo", "syscontroldb"));
+            return Convert.ToInt64(Sql("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE DB = @valor", "syscontroldb"));
         }
 
         /// <summary>
@@ -172,9 +174,7 @@ namespace SysControl.Tests
         {
             var cliente = Cadastrar("Gil " + Guid.NewGuid());
             var produtos = new Controller.ProdutoController();
-            var codigo = "T" + Guid.NewGuid().ToString("N").Substring(0, 12);
-            Dialogs.Fechando(() => produtos.Incluir(new Model.ProdutoModel { Codigo = codigo, Descricao = "Meia", Detalhamento = "", Quantidade = 5, Tamanho = "", PrecoCusto = 1M, PrecoVenda = 2M, IsAtivo = true }));
-            var produto = produtos.Get(codigo);
+            var produto = Produto(5);
             var venda = Vender(cliente.Id, DateTime.Today, new ParcelaModel { ValorParcela = 90M, TotalPagar = 90M, DataVencimento = DateTime.Today, Status = StatusDaVenda.EmDia });
 
             var antes = Abertas();
