@@ -21,7 +21,7 @@ if ! mysqladmin -u root ping >/dev/null 2>&1; then
     for _ in $(seq 60); do mysqladmin -u root ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 mysql -u root -e "ALTER USER root@localhost IDENTIFIED VIA mysql_native_password USING PASSWORD('') OR unix_socket; FLUSH PRIVILEGES; CREATE DATABASE IF NOT EXISTS syscontroldb;"
-mysql -u root syscontroldb < 004_SysControl/schema.sql
+mysql -u root syscontroldb < SysControl/schema.sql
 if ! (exec 3<>/dev/tcp/127.0.0.1/5080) 2>/dev/null; then
     nohup python3 stubs/server.py 5080 >/dev/null 2>&1 &
     for _ in $(seq 20); do (exec 3<>/dev/tcp/127.0.0.1/5080) 2>/dev/null && break; sleep 0.5; done

@@ -4,7 +4,7 @@
 set -eu
 cd "$(dirname "$0")"
 bash setup.sh
-dotnet build 004_SysControl -v q -nologo
+dotnet build SysControl -v q -nologo
 export LANG=pt_BR.UTF-8 PATH="$PWD/stubs:$PATH" FONTCONFIG_FILE="$PWD/fonts.conf"
 cd stubs
-exec mono ../004_SysControl/bin/Debug/net48/SysControl.exe
+exec mono ../SysControl/bin/Debug/net48/SysControl.exe
