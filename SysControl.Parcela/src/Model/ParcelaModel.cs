@@ -26,9 +26,7 @@ namespace SysControl.Parcela.Model
             {
                 // Computed on every read and never stored, so the result depends on today's date
                 // and the current configuration.
-                var configurationModel = _configurationService.Get();
-
-                var juros = configurationModel.Juros;
+                var juros = _configurationService.Get().Juros;
 
                 if (juros.Custom)
                 {
@@ -59,9 +57,7 @@ namespace SysControl.Parcela.Model
 
                     // Daily share of a 1% monthly rate on the amount due. For example, 300 due and
                     // 10 days late gives 300 * 0.01 / 30 * 10 = 1.
-                    decimal percent = TotalPagar * 0.01M / 30 * totalDias;
-
-                    return percent;
+                    return TotalPagar * 0.01M / 30 * totalDias;
                 }
             }
         }

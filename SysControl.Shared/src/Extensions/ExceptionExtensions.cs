@@ -11,7 +11,6 @@ namespace SysControl.Shared.Extensions
         public static string HandleMessage(this Exception exception)
         {
             var source = exception.Source;
-            var stackTrace = exception.StackTrace;
             var message = exception.Message;
             var innerException = exception.InnerException != null ?
                                     exception.InnerException.ToString() : "Null";

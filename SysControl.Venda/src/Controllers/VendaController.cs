@@ -290,7 +290,7 @@ namespace SysControl.Venda.Controllers
                 {
                     while (reader.Read())
                     {
-                        var venda = new VendaModel
+                        yield return new VendaModel
                         {
                             Id = reader.GetGuid("Id"),
                             ClienteId = reader.GetGuid("ClienteId"),
@@ -300,8 +300,6 @@ namespace SysControl.Venda.Controllers
                             Status = (StatusDaVenda)reader.GetInt32("Status"),
                             FormaPagamento = (FormaDePagamento)reader.GetInt32("FormaPagamento")
                         };
-
-                        yield return venda;
                     }
                 }
                 finally
@@ -343,7 +341,7 @@ namespace SysControl.Venda.Controllers
                 {
                     while (reader.Read())
                     {
-                        var cli = new ClienteModel
+                        yield return new ClienteModel
                         {
                             Id = reader.GetGuid("Id"),
                             Nome = reader.GetString("Nome"),
@@ -354,8 +352,6 @@ namespace SysControl.Venda.Controllers
                             Observacao = reader.GetString("Observacao"),
                             IsAtivo = reader.GetBoolean("IsAtivo")
                         };
-
-                        yield return cli;
                     }
                 }
                 finally

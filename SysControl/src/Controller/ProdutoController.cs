@@ -192,7 +192,7 @@ namespace SysControl.Controller
                     while (reader.Read())
                     {
 
-                        var produto = new ProdutoModel()
+                        yield return new ProdutoModel()
                         {
                             Id = reader.GetGuid("Id"),
                             Codigo = reader.GetString("Codigo"),
@@ -204,9 +204,6 @@ namespace SysControl.Controller
                             PrecoVenda = reader.GetDecimal("PrecoVenda"),
                             IsAtivo = reader.GetBoolean("IsAtivo")
                         };
-                        {
-                            yield return produto;
-                        }
                     }
             }
             finally
@@ -382,7 +379,7 @@ namespace SysControl.Controller
             {
                 while (reader?.Read() == true)
                 {
-                    var produto = new ProdutoModel()
+                    yield return new ProdutoModel()
                     {
                         Id = reader.GetGuid("Id"),
                         Codigo = reader.GetString("Codigo"),
@@ -394,9 +391,6 @@ namespace SysControl.Controller
                         PrecoVenda = reader.GetDecimal("PrecoVenda"),
                         IsAtivo = reader.GetBoolean("IsAtivo")
                     };
-
-                    yield return produto;
-
                 }
             }
             finally

@@ -52,9 +52,7 @@ namespace SysControl.Model
                         return 0.00M;
 
                     // Daily share of a 1% monthly rate: 300 due and 10 days late gives 1.
-                    var jrr = (TotalPagar * 0.01M / 30) * diferencaDatas;
-
-                    return jrr;
+                    return (TotalPagar * 0.01M / 30) * diferencaDatas;
                 }
             }
         }
