@@ -280,12 +280,11 @@ namespace SysControl.Pages
                     // not move the grid selection.
                     parcelasDataGrid.Rows[e.RowIndex].Selected = true;
 
-                    // Despite the name, this is the instalment Id from the hidden first column,
-                    // passed to the payments view.
-                    Guid vendaId = (Guid)parcelasDataGrid.Rows[e.RowIndex].Cells[0].Value;
+                    // The instalment Id from the hidden first column, passed to the payments view.
+                    Guid parcelaId = (Guid)parcelasDataGrid.Rows[e.RowIndex].Cells[0].Value;
 
                     ContextMenu m = new ContextMenu();
-                    m.MenuItems.Add("Visualizar pagamentos", new EventHandler((object s, EventArgs ev) => VisualizarPagamentos(s, ev, vendaId)));
+                    m.MenuItems.Add("Visualizar pagamentos", new EventHandler((object s, EventArgs ev) => VisualizarPagamentos(s, ev, parcelaId)));
                     m.MenuItems.Add("Alterar valores", new EventHandler((object s, EventArgs ev) => AlterarValores(s, ev)));
 
                     Point point = parcelasDataGrid.PointToClient(Cursor.Position);
@@ -293,9 +292,9 @@ namespace SysControl.Pages
                 }
             }
         }
-        private void VisualizarPagamentos(object sender, EventArgs e, Guid vendaId)
+        private void VisualizarPagamentos(object sender, EventArgs e, Guid parcelaId)
         {
-            FrmPagamentoView frm = new FrmPagamentoView(vendaId);
+            FrmPagamentoView frm = new FrmPagamentoView(parcelaId);
             frm.ShowDialog();
         }
         private void AlterarValores(object sender, EventArgs e)
