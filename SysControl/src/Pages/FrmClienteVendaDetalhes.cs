@@ -139,8 +139,8 @@ namespace SysControl.Pages
 
             foreach (Enums.FormaDePagamento item in Enum.GetValues(typeof(Enums.FormaDePagamento)))
             {
-                // Enum members with value zero or below are left out of the payment method list.
-                if (Convert.ToInt32(item) > 0)
+                // Indefinido is left out of the payment method list.
+                if (item != Enums.FormaDePagamento.Indefinido)
                 {
                     cbFormaDePagamento.Items.Add(item.GetDescription());
                 }

@@ -55,7 +55,7 @@ namespace SysControl.Pages
         public FrmInicarVenda()
         {
             InitializeComponent();
-            cbFormaPagamento.Items.AddRange(_formas.Select(f => (object)f.GetDescription()).ToArray());
+            cbFormaPagamento.Items.AddRange(_formas.Select(f => f.GetDescription()).ToArray());
             dtpVencimento.Value = DateTime.Today.AddMonths(1);
         }
 
